@@ -1,0 +1,7 @@
+/// <summary>
+/// Text type key for NPC speech.
+/// </summary>
+public class NPCTextType
+{
+    public static string NPCTextTypeNPC = "npc";
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using flashkit;
+using FairyGUI;
+
+/// <summary>
+/// Has no behaviour of its own.
+/// </summary>
+public class TransitionController : MonoBehaviour
+{
+    private void OnDestroy()
+    {
+    }
+
+    private void Awake()
+    {
+    }
+
+    void Start()
+    {
+    }
+}
