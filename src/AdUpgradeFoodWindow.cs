@@ -3,15 +3,9 @@ using DG.Tweening;
 using FairyGUI;
 using GameLib.NotificationCenter;
 using Google.Protobuf;
-using ProtoBuf;
 using Spine.Unity;
-using Tacticsoft;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.UI;
-using ClientServerCommon;
-using ProtoCommon;
-using UIStructCodeGen;
 
 /// <summary>
 /// Offers upgrading a just-bought dish to the next dish, paid with gems or by watching a rewarded

@@ -59,8 +59,7 @@ public class AdsStageUpgradeData{
     }
 
     /// <summary>
-    /// The returned cache reflects the state at the last reload. Changes made after that, including
-    /// by fill, are not in it.
+    /// Each entry updates its cached dictionary in place, so the returned list is current.
     /// </summary>
     public List<object> toList()
     {

@@ -1,14 +1,8 @@
-using cn.bmob;
 using cn.bmob.api;
-using cn.bmob.config;
-using cn.bmob.db;
-using cn.bmob.http;
 using cn.bmob.io;
 using cn.bmob.response;
-using cn.bmob.tools;
 using cn.bmob.v3;
 using UnityEngine;
-using cn.bmob.json;
 
 /// <summary>
 /// One leaderboard row; field names in readFields and write must match the backend columns.

@@ -1,20 +1,10 @@
 using System.Collections.Generic;
-using cn.bmob;
 using cn.bmob.api;
-using cn.bmob.config;
-using cn.bmob.db;
-using cn.bmob.http;
 using cn.bmob.io;
 using cn.bmob.response;
-using cn.bmob.tools;
 using cn.bmob.v3;
 using UnityEngine;
-using CoreData;
-using DataHandle;
-using cn.bmob.json;
 
-public delegate void OnRankChange(Dictionary<string, object> rankList);
-public delegate void OnSelfRankChange(Dictionary<string, object> selfRankInfo);
 
 
 /// <summary>
@@ -166,7 +156,7 @@ public class BmobRankObject
 
 		// With no saved row id a new row is created; the flag blocks a second create while one is
 		// still in flight, and a write during that time is dropped.
-		if(_dataObjectId == null)
+		if(string.IsNullOrEmpty(_dataObjectId))
 		{
 			if(!_createDataObject)
 			{
@@ -183,7 +173,7 @@ public class BmobRankObject
 						Debug.Log("保存成功, @" + resp.createdAt);
 						// The new id is saved locally under the rank key so later writes update
 						// the same row.
-						if(_dataObjectId == null)
+						if(string.IsNullOrEmpty(_dataObjectId))
 						{
 							_dataObjectId = resp.objectId;
 							Common.SetStringToUserDefaults(_dataObjectId, _rankKey);

@@ -431,4 +431,5 @@ public class ChefType
     public const int Shop = 3;
     public const int Event = 4;
     public const int Friend = 5;
+    public const int Person = Friend;
 }

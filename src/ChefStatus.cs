@@ -10,4 +10,5 @@ public class ChefStatus
     public const int Lock = 1;
     public const int Unlocking = 2;
     public const int Unlock = 3;
+    public const int Change = Unlock;
 }

@@ -5,10 +5,6 @@ using FairyGUI;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.UI;
-using ClientServerCommon;
-using ProtoCommon;
-using UIStructCodeGen;
 using CommonUI;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using flashkit;
 using UnityEngine.SceneManagement;
 using FairyGUI;
 using GameLib.NotificationCenter;

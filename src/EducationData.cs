@@ -6,23 +6,6 @@ using Google.Protobuf.Collections;
 using System;
 using System.Collections.Generic;
 
-public delegate void OnChangeResource(int resourceID);
-public delegate void OnChangeUserData();
-public delegate void OnCompleteUnlockPlateData();
-public delegate void OnChangeMaxFoodId(int maxFoodId, bool popupWindow);
-public delegate void OnChangeLevel(int level);
-public delegate void OnPrepareAppearGourmet(GourmetConfig gourmetConfig);
-public delegate void OnAppearGourmet(GourmetConfig gourmetConfig);
-public delegate void OnDisappearGourmet(GourmetConfig gourmetConfig);
-public delegate void OnUnlockChef();
-public delegate void OnSelectChef();
-public delegate void OnReloadEventStatus();
-public delegate void OnUnlockEvent(int eventId);
-public delegate void OnExpireChange(ResourceMultipleData data);
-public delegate void OnExpireOver(ResourceMultipleData data);
-public delegate void OnAppearNewspaper(NewspaperData data);
-public delegate void OnStartSubscription(ResourceMultipleData data);
-public delegate void OnStopSubscription(ResourceMultipleData data);
 
 
 /// <summary>
@@ -2349,7 +2332,7 @@ public class EducationData
             // final are not boosted twice.
             count *= multipleGold;
         }
-        GameLib.ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData(goldKey);
+        ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData(goldKey);
         data.ReloadCount(data.count + count);
         saveResource((int)ObjectType.Gold);
         addTotalResourceGold(count);
@@ -2366,7 +2349,7 @@ public class EducationData
         {
             return;
         }
-        GameLib.ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData(0);
+        ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData(0);
         double c1 = data.count;
         if (c1 <= 0)
         {
@@ -2379,7 +2362,7 @@ public class EducationData
 
     public ServerErrorCode costGold(double count)
     {
-        GameLib.ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData(currentGoldKey);
+        ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData(currentGoldKey);
         // Spending never fails and never goes below 0, so callers check checkGoldEnough before
         // charging.
         data.ReloadCount(Mathd.Max(data.count - count, 0));
@@ -2389,7 +2372,7 @@ public class EducationData
 
     public void addGem(double count)
     {
-        GameLib.ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData((int)ObjectType.Gem);
+        ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData((int)ObjectType.Gem);
         // Negative counts are allowed, but the balance stops at 0.
         data.ReloadCount(Mathd.Max(data.count + count, 0));
         saveResource((int)(ObjectType.Gem));
@@ -2397,7 +2380,7 @@ public class EducationData
 
     public ServerErrorCode costGem(double count)
     {
-        GameLib.ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData((int)ObjectType.Gem);
+        ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData((int)ObjectType.Gem);
         data.ReloadCount(Mathd.Max(data.count - count, 0));
         saveResource((int)(ObjectType.Gem));
         return ServerErrorCode.NO_ERROR;
@@ -2871,7 +2854,7 @@ public class EducationData
             checkUnlockPlateStatus();
             foreach (ChefData chefData in chefDataList)
             {
-                if (chefData.Config.type == (int)ChefType.Subcription)
+                if (chefData.Config.type == (int)ChefType.Subscription)
                 {
                     unlockingChef(chefData);
                 }
@@ -2885,7 +2868,7 @@ public class EducationData
             checkUnlockPlateStatus();
             foreach (ChefData chefData in chefDataList)
             {
-                if (chefData.Config.type == (int)ChefType.Subcription)
+                if (chefData.Config.type == (int)ChefType.Subscription)
                 {
                     unlockChef(chefData);
                 }

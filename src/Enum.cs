@@ -165,6 +165,9 @@ public static class FoodStatus
     public const int Activate = 1;   //食物拖动状态
     public const int Stay = 2;       //食物停靠状态
     public const int Circle = 3;     //食物循环状态
+    public const int Eatting = Circle;
+    public const int FS_MOVING_SERVE = Circle;
+    public const int FS_NO_CIRCLE = Circle;
 }
 
 /// <summary>
@@ -236,6 +239,7 @@ public enum InterstitialType
     Prop = 0,
     Money,
     GoldPlate,
+    LineUp,
 }
 
 public enum NTPMangerStep
@@ -290,3 +294,106 @@ public delegate void OnRankChange(Dictionary<string, object> rankList);
 public delegate void GetUserAvatarResult(Texture texture);
 
 public delegate void GetAvatarTextureResult(Dictionary<string, object> results);
+
+public enum LoadingStep
+{
+    StepNone,
+    StepInitSDK,
+    StepLoadInitAsset,
+    StepShowLabel,
+    StepCheckLocalData,
+    StepLogin,
+    StepCheckGuide,
+    StepCheckFacebookFriends,
+    StepInitScene,
+    StepReplaceScene,
+    StepFinish,
+}
+
+public enum LoadingStepStatus
+{
+    LoadingStepBegin,
+    LoadingStepWaiting,
+    LoadingStepComplete,
+}
+
+/// <summary>
+/// Values are the build indexes. LoadingScene is the Transition scene, the hop TransitionWindow
+/// passes through; Game, EducationScene and CookingScene name the main scene.
+/// </summary>
+public enum SceneName
+{
+    Start = 0,
+    Loading = 1,
+    Education = 2,
+    Game = 2,
+    EducationScene = 2,
+    CookingScene = 2,
+    Transition = 3,
+    LoadingScene = 3,
+}
+
+public enum ServerErrorCode
+{
+    MESSAGE_DECODE_FAIL = -1,
+    NO_ERROR = 0,
+    SUCCESS = 0,
+    GOLD_NOT_ENOUGH = 1,
+    GOLD_NOT_ENOUGH_TIPS_MENU = 2,
+    GEM_NOT_ENOUGH = 3,
+    OBJECT_NOT_ENOUGH = 4,
+    PLATE_IS_FULL = 5,
+    LACK_OF_WAITER = 6,
+    ILLEGAL_NAME = 7,
+    ADS_NOT_PLAY = 8,
+    TURNTABLE_COUNT_NOT_ENOUGH = 9,
+}
+
+public enum PotStatus { Empty, Prepare, CookPrepare, Cook, CookOver, CookReset }
+
+public enum PlateFillType { None, Food, Gourmet, Newspaper }
+
+public enum UnlockConditionType { Level, FoodId }
+
+public enum UnlockSystemType { System, Parent }
+
+public enum RankControllerType { Week }
+
+public enum ShopMenuType { Food, Chef }
+
+public enum WindowAniType { Normal, Small, Middle }
+
+public enum UpdateUserAvatarStep
+{
+    None,
+    CheckPlatformUserPictureStep,
+    DoPlatformDownUserPictureStep,
+    LoadUserPictureStep,
+    RetryLoadUserPictureStep,
+    CheckUserPictureUploadStep,
+    DoUserPictureUploadStep,
+    CheckCanUpdateAvatarStep,
+    DoUpdateAvatarStep,
+    HanderCompleteStep,
+}
+
+public enum EntranceAnimeStatus { None, Prepare, Move, Over }
+
+public enum RightPlayedStatus { None, ShowInStart, ShowInEnd, LeaveStart, LeaveEnd }
+
+public enum FoodCircleNodeStatus { Food, Plate }
+
+public enum CityListDropDownType { ShowUp, ShowDown }
+
+/// <summary>
+/// Resource ids of ResourceDataHandler (0 is the running gold total, events use 2 + event id).
+/// </summary>
+public enum ObjectType { Gold = 1, Gem = 2 }
+
+public enum MutipleType { Gold = ResourceMultipleData.Gold, Speed = ResourceMultipleData.Speedup }
+
+public enum StandardResourceType { Resource_Gold = (int)ObjectType.Gold }
+
+public enum ClientEnv { Production }
+
+public enum Lowercase { None }

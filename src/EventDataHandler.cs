@@ -21,6 +21,7 @@ public class EventStatus
     /// 本地时间刷新状态。当状态锁定的时候，打开服务器时间刷新时间判断。
     /// </summary>
     public const int Refresh = 3;
+    public const int Open = Unlock, Ing = Refresh, Doing = Refresh, Recommend = Lock;
 }
 
 /// <summary>

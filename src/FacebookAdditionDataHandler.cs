@@ -1,7 +1,5 @@
 using System.Security.Authentication;
 
-public delegate void OnChangeAddition(float addition);
-public delegate void OnChangeInviteCount();
 
 public sealed class FacebookAdditionDataHandler : DataHandler<FacebookAdditionDataHandler>
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
-using DragonBones;
 using DG.Tweening;
 using FairyGUI;
-using ConfigAnalyzer;
 using FacebookUI;
 using EducationUI;
 using GameLib.NotificationCenter;

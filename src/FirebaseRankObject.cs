@@ -4,17 +4,6 @@ using Firebase;
 using Firebase.Database;
 
 
-/// <summary>
-/// Raised with the whole top-100 snapshot keyed by user id, both after a one-shot read and on every
-/// live change.
-/// </summary>
-public delegate void OnRankChange(Dictionary<string, object> rankList);
-
-/// <summary>
-/// Raised with the count of entries whose gold is at or above the local player's gold.
-/// </summary>
-public delegate void OnSelfRankChange(int selfRank);
-
 
 /// <summary>
 /// Reads and writes one leaderboard node under "rank/&lt;key&gt;" in the Realtime Database; events

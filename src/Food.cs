@@ -58,7 +58,7 @@ public class Food : PlateFillUnit
     {
       // Restored dishes find their plate by the saved instance id, and only unlocked, empty plates
       // are considered.
-      foreach(var i in unitMgr.plates)
+      foreach(Plate i in unitMgr.plates)
       {
         if(i.plateStatus != PlateStatus.Unlock)
         {
@@ -240,7 +240,7 @@ public class Food : PlateFillUnit
     {
       return;
     }
-    foreach(var i in this.unitMgr.foods)
+    foreach(Food i in this.unitMgr.foods)
     {
       if(i == this)
       {
@@ -283,7 +283,7 @@ public class Food : PlateFillUnit
       return;
     }
 
-    foreach(var i in this.unitMgr.foods)
+    foreach(Food i in this.unitMgr.foods)
     {
       if(i == this)
       {

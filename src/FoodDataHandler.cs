@@ -18,6 +18,7 @@ public class FoodSource
     public const int Reward = 4;
     public const int QuickBuy = 5;
     public const int Guide = 6;
+    public const int Gourmet = 7;
     
     public const int Chef = 1000;
 

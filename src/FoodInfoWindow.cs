@@ -2,15 +2,9 @@ using DG.Tweening;
 using FairyGUI;
 using GameLib.NotificationCenter;
 using Google.Protobuf;
-using ProtoBuf;
 using Spine.Unity;
-using Tacticsoft;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.UI;
-using ClientServerCommon;
-using ProtoCommon;
-using UIStructCodeGen;
 
 /// <summary>
 /// Reuses the upgrade window layout purely to show one dish's details; status 1 hides the purchase

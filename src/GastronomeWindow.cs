@@ -9,7 +9,6 @@ using UnityEngine;
 using EducationUI;
 using ButtonUI;
 using CommonUI;
-using CommonLogic;
 
 /// <summary>
 /// Info card for a chef (ChefData) or a food critic (GourmetConfig); only the critic variant reacts

@@ -7,8 +7,6 @@ using GameLib.NotificationCenter;
 using FairyGUI;
 using Firebase.Database;
 
-public delegate void OnApplicationPauseDelegate(bool pauseStatus);
-public delegate void OnApplicationFocusDelegate(bool focusStatus);
 
 // Global类名，可在整个项目的任何地方访问（Global.Instance）
 public class Global

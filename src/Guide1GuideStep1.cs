@@ -13,7 +13,7 @@ public class Guide1GuideStep1: NPCDialogueStep
     {
         base.StepProcess();
 
-        uint userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
+        string userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
         // Analytics milestone for entering guide 1.
         GameSDK.ChannelManager.Instance.TrackingScene(userId, "guide1_begin");
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 using FairyGUI;
 /// <summary>
 /// Guides the player to drag the second food onto the first one; the first food stays fixed as the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 using FairyGUI;
 using MergeFoodUI;
 public class Guide1GuideStep4: NPCGuideStep
@@ -18,7 +17,7 @@ public class Guide1GuideStep4: NPCGuideStep
 
         SetGestures(mergeFoodMainNode.closeButton, mergeFoodMainNode.closeButton, mergeFoodMainNode.closeButton);
 
-        uint userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
+        string userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
         // Analytics milestone for the second food merge in guide 1.
         GameSDK.ChannelManager.Instance.TrackingScene(userId, "guide1_compound_food2");
     }

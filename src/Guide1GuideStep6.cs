@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 using FairyGUI;
 public class Guide1GuideStep6: NPCGuideStep
 {

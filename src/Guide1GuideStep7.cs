@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 public class Guide1GuideStep7: NPCGuideStep
 {
     public Guide1GuideStep7()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 
 public class Guide1GuideStep9: NPCDialogueInputStep
 {
@@ -11,7 +10,7 @@ public class Guide1GuideStep9: NPCDialogueInputStep
         // localization lookup.
         promptTextString = "[color=#C2C1CF]" + Common.LocalizedStringForKey("you restaurant name", true) + "[/color]";
 
-        uint userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
+        string userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
         GameSDK.ChannelManager.Instance.TrackingScene(userId, "guide1_enter_name_begin");
     }
 
@@ -24,7 +23,7 @@ public class Guide1GuideStep9: NPCDialogueInputStep
         EducationUI.EducationNode educationNode = EducationUI.EducationNode.Instance as EducationUI.EducationNode;
         educationNode.playUserInfoEnterAnimation();
 
-        uint userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
+        string userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
         GameSDK.ChannelManager.Instance.TrackingScene(userId, "guide1_enter_name_end");
 
         base.StepEnd();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 using FairyGUI;
 
 public class Guide3GuideStep1: NPCGuideStep
@@ -17,7 +16,7 @@ public class Guide3GuideStep1: NPCGuideStep
         // 3.
         SetGestures(educationNode.speedButton, educationNode.speedButton, educationNode.tableNode.speedGuideNode);
 
-        uint userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
+        string userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
         GameSDK.ChannelManager.Instance.TrackingScene(userId, "guide3_begin");
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 using FairyGUI;
 using PropUI;
 public class Guide3GuideStep2: NPCGuideStep

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 using FairyGUI;
 
 public class Guide3GuideStep4: NPCGuideStep
@@ -34,7 +33,7 @@ public class Guide3GuideStep4: NPCGuideStep
 
         SetGesturesMoveAnimation(educationNode.tableNode.startNode);
 
-        uint userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
+        string userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
         // The guide 3 end milestone is logged when this step starts processing, not when the
         // player finishes it.
         GameSDK.ChannelManager.Instance.TrackingScene(userId, "guide3_end");

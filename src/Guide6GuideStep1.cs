@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 
 public class Guide6GuideStep1: NPCGuideStep
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 using FairyGUI;
 /// <summary>
 /// A touch-based step; the whole education node is the touch area, with the gesture on the shop

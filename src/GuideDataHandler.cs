@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WebSocketDotNet;
 
 /// <summary>
 /// Tracks tutorial guides: loads the protobuf guide table, seeds per-guide progress in user data

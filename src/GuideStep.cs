@@ -1,7 +1,6 @@
 using UnityEngine;
 using FairyGUI;
 using GameLib.NotificationCenter;
-using GameLib.Log;
 
 /// <summary>
 /// Base class for one tutorial step. UpdateStatus advances it through Start, Prepare, Process and

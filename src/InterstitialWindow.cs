@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using FairyGUI;
 using GameSDK;
-using GameSound;
 using InterstitialUI;
 using UnityEngine;
 using EducationUI;
-using CommonLogic;
 
 /// <summary>
 /// Reward interstitial that plays once and closes itself; its hide step is where the reward is

@@ -2,7 +2,6 @@ using FairyGUI;
 using GameSDK;
 using LevelUpUI;
 using UnityEngine;
-using CommonLogic;
 
 /// <summary>
 /// Level-up reward screen; resource bar refresh is paused while open so gains appear only when the

@@ -48,7 +48,7 @@ public class LoadingController : MonoBehaviour
     {
         Common.PropertyTestLog("Profile LoadingController InitLoading ");
         LoadingUIBinder.BindAll();
-        var loadingWindow = new LoadingUI.LoadingWindow();
+        var loadingWindow = new LoadingWindow();
         loadingWindow.Show();
         Common.PropertyTestLog("Profile LoadingController ShowWindow LoadingWindow ");
     }

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using LoadingUI;
-using CommonLogic;
 
 /// <summary>
 /// Loading screen that closes only after a scene has loaded and a close notification names that
@@ -31,7 +30,7 @@ public class LoadingWindow : Window
 
     public LoadingWindow()
     {
-        _sceneName = SceneName.LoadingScene;
+        _sceneName = SceneName.Game;
         _uiSource = new BaseUISource(true, "LoadingBgUI", "LoadingUI", "CommonUI");
         AddUISource(_uiSource);
         PackageName = "LoadingUI";

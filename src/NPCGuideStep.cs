@@ -8,49 +8,6 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// NPC引导步骤类型
-/// </summary>
-public enum NPCGuideStepStatus
-{
-    None = 0,
-    
-    /// <summary>
-    /// 开场准备
-    /// </summary>
-    ShowInPrepare = 1,
-    
-    /// <summary>
-    /// 开场
-    /// </summary>
-    ShowIn = 2,
-    
-    /// <summary>
-    /// 对话准备
-    /// </summary>
-    ShowTextPrepare = 3,
-    
-    /// <summary>
-    /// 玩家点击屏幕
-    /// </summary>
-    ShowText = 4,
-    
-    /// <summary>
-    /// 对话准备完毕
-    /// </summary>
-    ShowTextEnd = 5,
-    
-    /// <summary>
-    /// 退场准备
-    /// </summary>
-    ShowOutPrepare = 6,
-    
-    /// <summary>
-    /// 退场
-    /// </summary>
-    ShowOut = 7,
-}
-
-/// <summary>
 /// 带NPC的引导流程
 /// </summary>
 public class NPCGuideStep : GuideStep

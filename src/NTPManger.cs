@@ -4,11 +4,6 @@ using UnityEngine;
 using System.Net.Sockets;
 using GameLib.NotificationCenter;
 
-public enum NTPMangerStep
-{
-    StepNone,
-    StepCheckTime
-}
 
 /// <summary>
 /// Tracks server time as an offset from the device's UTC clock. It posts PassZeroTime each time

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Google.Protobuf;
-using WebSocketDotNet;
 
 /// <summary>
 /// Holds level and food news items from the protobuf table, merging saved entries with config

@@ -22,4 +22,6 @@ public class NewspaperStatus
     /// 阅读完毕
     /// </summary>
     public const int Close = 3;
+
+    public const int Recommend = Unlock;
 }

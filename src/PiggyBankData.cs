@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 public class PiggyBankStatus
 {
-    public const int None = 0, Lock = 1, Unlock = 2, Closed = 3;
+    public const int None = 0, Lock = 1, Unlock = 2, Closed = 3, PaidOff = Closed;
 }
 
 /// <summary>

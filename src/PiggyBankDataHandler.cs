@@ -1,5 +1,4 @@
 using UnityEngine;
-using WebSocketDotNet;
 
 /// <summary>
 /// Loads piggy bank config and state, using config defaults when user data holds no piggyBank

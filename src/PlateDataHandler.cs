@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Google.Protobuf;
-using WebSocketDotNet;
 
 /// <summary>
 /// Holds one plate entry per slot up to ConfigRoot.MaxCount, plus per-level plate counts.

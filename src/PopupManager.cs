@@ -1,16 +1,6 @@
-using ABTest;
-using ABTest.ABTestManager;
-using Config;
-using CoreData;
-using DataHandle;
-using Education.Core.AdsManager;
-using Education.Core.DataManager;
 using EducationUI;
 using FairyGUI;
 using GameLib.NotificationCenter;
-using ResourceExt;
-using ResourceExtManager;
-using SceneTransitionListener;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,11 +30,6 @@ enum PopupNodeOption
     Interstitial = 0x4000
 }
 
-enum AnimationOption
-{
-    None = 0,
-    ChefUnlock = 1
-}
 
 /// <summary>
 /// Holds the pending popup and animation flags for the main screen and shows at most one queued

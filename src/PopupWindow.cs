@@ -3,7 +3,6 @@ using FairyGUI;
 using UnityEngine;
 using DG.Tweening;
 
-public delegate void OnRemovedFromStageEvent();
 
 public class PopupWindow<T> : Window, IPopupWindow where T : GComponent
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using flashkit;
 using FairyGUI;
 
 /// <summary>

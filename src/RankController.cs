@@ -9,7 +9,6 @@ public enum RankType
     FireBase
 }
 
-public delegate void OnRankUpdate();
 
 /// <summary>
 /// Forwards leaderboard calls to whichever backend rankType selects; with None every call is a

@@ -1,7 +1,6 @@
 using CommonUI;
 using UnityEngine;
 using FairyGUI;
-using SimpleJSON;
 using GamePurchasing;
 using GameLib.NotificationCenter;
 

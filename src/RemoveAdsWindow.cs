@@ -4,7 +4,6 @@ using FairyGUI;
 using CommonUI;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using StoreAds;
 using GamePurchasing;
 
 public class RemoveAdsWindow : PopupWindow<RemoveAdsUI.RemoveAdsMainNode> {

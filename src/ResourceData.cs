@@ -1,4 +1,3 @@
-using Logic.Data;
 using System.Collections.Generic;
 using UnityEngine;
 

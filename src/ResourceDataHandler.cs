@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WebSocketDotNet;
 
 /// <summary>
 /// Keeps resource balances keyed by int id, built from the config list and saved under user data

@@ -4,15 +4,10 @@ using DG.Tweening;
 using FairyGUI;
 using GameLib.NotificationCenter;
 using Google.Protobuf;
-using ProtoBuf;
 
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.UI;
 using Action = System.Action;
-using ClientServerCommon;
-using ProtoCommon;
-using UIStructCodeGen;
 using CommonUI;
 
 /// <summary>

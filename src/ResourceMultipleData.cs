@@ -1,5 +1,3 @@
-public delegate void OnExpireChange(ResourceMultipleData data);
-public delegate void OnExpireOver(ResourceMultipleData data);
 
 /// <summary>
 /// Timed multiplier on income or speed. It starts expired, and while expired multiple reads as 1

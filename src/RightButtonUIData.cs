@@ -1,5 +1,4 @@
 using FairyGUI;
-using Logic.Data;
 
 /// <summary>
 /// Data behind one side-panel button.

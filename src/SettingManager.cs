@@ -1,9 +1,6 @@
 using UnityEngine;
-using Data;
 using GameLib;
-using GameLib.Sound;
 using GameSDK;
-using GameSDK.Ad;
 using FairyGUI;
 using CommonUI;
 using GameHTTP;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CommonUI;
 using UnityEngine;
 using FairyGUI;
-using SimpleJSON;
 using Crosstales.BWF.Manager;
 using GamePurchasing;
 

@@ -32,7 +32,7 @@ internal sealed class ShopDataHandler : DataHandler<ShopDataHandler>
         // which picks the config posted with BuyProductResult.
         NotificationCenter.Default.Register("PurchaseResult", this, new NotificationDelegate(msg => {
 			var message = msg.UserInfo as HTTPMessage;
-			if (message.ErrorCode != GameHTTP.ErrorCode.none) return;
+			if (message.ErrorCode != ServerErrorCode.NO_ERROR) return;
 
 			var request = msg.Source as HTTPRequest;
 			int productId = ObjectConvert.toInt(request.userData, 0);

@@ -5,7 +5,6 @@ using FairyGUI;
 using CommonUI;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using StoreAds;
 using GamePurchasing;
 
 public class ShopProductWindow : PopupWindow<ShopProductUI.ShopProductMainNode> {

@@ -129,4 +129,32 @@ public class Table : Unit
     // The perimeter of the rectangle between the corner nodes; for example, 300 by 200 gives 1000.
     return 2 * (rx - lx + ry - ly);
   }
+
+  /// <summary>
+  /// Moves position movedLength along the loop (see TableCircle), turning at each corner; a step
+  /// never goes round more than the four edges.
+  /// </summary>
+  public void getNextCirclePosition(ref Vector2 position, ref int direction, float movedLength)
+  {
+    EducationUI.TableNode tableNode = (EducationUI.TableNode)this.node;
+    float lx = tableNode.ltNode.x;
+    float ly = tableNode.ltNode.y;
+    float rx = tableNode.rbNode.x;
+    float ry = tableNode.rbNode.y;
+    for(int turns = 0; movedLength > 0 && turns < 4; turns++)
+    {
+      Vector2 corner = direction == 0 ? new Vector2(lx, ly) : direction == 1 ? new Vector2(rx, ly)
+        : direction == 2 ? new Vector2(rx, ry) : new Vector2(lx, ry);
+      Vector2 rest = corner - position;
+      float restLength = rest.magnitude;
+      if(movedLength < restLength)
+      {
+        position += rest * (movedLength / restLength);
+        return;
+      }
+      movedLength -= restLength;
+      position = corner;
+      direction = (direction + 1) % 4;
+    }
+  }
 }

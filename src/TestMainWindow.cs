@@ -1,6 +1,5 @@
 using UnityEngine;
 using FairyGUI;
-using DarkTonic.MasterAudio;
 using TestUI;
 using Spine.Unity;
 

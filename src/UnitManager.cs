@@ -152,7 +152,7 @@ public class UnitManager
     {
         foreach(Plate plate in plates)
         {
-            if(plate.fillType == FillType.None && plate.plateStatus == PlateStatus.Unlock)
+            if(plate.fillType == PlateFillType.None && plate.plateStatus == PlateStatus.Unlock)
             {
                 return plate;
             }
@@ -164,7 +164,7 @@ public class UnitManager
     {
         foreach(Plate plate in plates)
         {
-            if(plate.fillType == FillType.None && plate.plateStatus == PlateStatus.Unlock)
+            if(plate.fillType == PlateFillType.None && plate.plateStatus == PlateStatus.Unlock)
             {
                 return false;
             }
@@ -209,7 +209,7 @@ public class UnitManager
     {
         foreach(Plate plate in plates)
         {
-            if(plate.fillType == FillType.None && plate.plateStatus == PlateStatus.Unlock)
+            if(plate.fillType == PlateFillType.None && plate.plateStatus == PlateStatus.Unlock)
             {
                 createFoodById(id, source, plate);
             }
@@ -311,7 +311,7 @@ public class UnitManager
             {
                 continue;
             }
-            if(plate.fillType != FillType.None)
+            if(plate.fillType != PlateFillType.None)
             {
                 continue;
             }

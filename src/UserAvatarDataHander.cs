@@ -393,7 +393,7 @@ public class UserAvatarDataHander : ConfigHandler<UserAvatarDataHander>
     }
 
 
-    public UserAvatarData LoadUserAvatarTexture(string userId, string avatarId)
+    public UserAvatarData LoadUserAvatarTexture(string userId, string avatarId = PlatformAvatarId)
     {
         string userAvatarPath = Global.Instance.GetUserAvatarPath(userId);
         string url = string.Empty;

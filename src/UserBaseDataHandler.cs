@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using GamePurchasing;
-using GameEvent;
 using FairyGUI;
 using GameSDK;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using flashkit;
 using UnityEngine;
 
 sealed class UserDefaultsDataHandler : DataHandler<UserDefaultsDataHandler>

@@ -2,7 +2,6 @@ using UnityEngine;
 using FairyGUI;
 using FairyGUI.Utils;
 using DG.Tweening;
-using Koala;
 
 namespace CommonUI
 {
@@ -77,6 +76,10 @@ namespace CommonUI
 
             _delay = sequence.Duration();
             return _delay;
+        }
+        private TweenCallback showCallBack()
+        {
+            return () => visible = true;
         }
         protected override void OnUpdate()
         {

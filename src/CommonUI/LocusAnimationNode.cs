@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using FairyGUI;
 using FairyGUI.Utils;
-using DragonBones;
 
 namespace CommonUI
 {

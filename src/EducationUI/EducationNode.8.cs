@@ -52,7 +52,7 @@ namespace EducationUI
 			
 						updateUserNameUI ();
 
-						if (this.mainData.currentEventData.status == EventDataStatus.Introduce && this.mainData.currentEventData.isEvent) {
+						if (this.mainData.currentEventData.status == EventStatus.Open && this.mainData.currentEventData.isEvent) {
 								SingletonData<PopupManager>.Instance.AddPopupOption (PopupNodeOption.EventShowReward);
 								onEventUnlockUpdateEvent ();
 						}

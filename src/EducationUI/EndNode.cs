@@ -2,6 +2,7 @@ using Spine.Unity;
 using UnityEngine;
 using FairyGUI;
 using FairyGUI.Utils;
+using DG.Tweening;
 
 namespace EducationUI
 {
@@ -139,7 +140,7 @@ namespace EducationUI
 				}
 			}
 			if (null == label) {
-				label = UIObjectFactory.NewObject(ObjectType.Text).asTextField;
+				label = UIObjectFactory.NewObject(FairyGUI.ObjectType.Text).asTextField;
 				AddChild(label);
 				label.color = Color.white;
 				label.textFormat.size = 80;

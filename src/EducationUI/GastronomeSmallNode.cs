@@ -148,7 +148,7 @@ namespace EducationUI
 				ClearUserAvatarData();
 				if (!IsFacebook) return;
 
-				UserBaseData userBaseData = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData;
+				GameBaseUserData userBaseData = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData;
 				bool isfacebook = userBaseData.LoginedBindPlatform;
 				if (!isfacebook) return;
 				_userAvatarData = ConfigHandler<UserAvatarDataHander>.Instance.LoadUserAvatarTexture(userBaseData.userId, "0");

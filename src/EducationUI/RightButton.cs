@@ -20,6 +20,8 @@ namespace EducationUI
         public Transition standbyAni;
         public Transition leaveAni;
         public const string URL = "ui://i5c3g3lshauttadivo";
+        // The height from the layout, kept while the show and leave transitions change the size.
+        public float initHeight { get; private set; }
 
         private ButtonUI.GastronomeButton _iconNode;
         
@@ -39,6 +41,7 @@ namespace EducationUI
 
         private void awake()
         {
+            initHeight = height;
             _iconNode = cellNode.gourmetNode as ButtonUI.GastronomeButton;
             timeLabel.visible = false;
             // The graph is set to full scale while the skeleton is attached and halved afterwards,

@@ -5,8 +5,6 @@ using Facebook.Unity;
 using System.Collections.Generic;
 using Firebase.Analytics;
 using UnityEngine.Purchasing;
-using StoreDecoder.Types;
-using Robotlegs.Extensions;
 
 namespace GameSDK
 {

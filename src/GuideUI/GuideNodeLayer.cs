@@ -4,7 +4,6 @@ using DG.Tweening;
 using UnityEngine;
 using GameLib.NotificationCenter;
 using System.Collections.Generic;
-using FrameWork.Global;
 
 namespace GuideUI
 {

@@ -1,0 +1,5 @@
+public static class AdsUtils
+{
+    // True while an ad is on screen.
+    public static bool PlayAds;
+}

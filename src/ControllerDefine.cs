@@ -1,0 +1,4 @@
+public static class ControllerDefine
+{
+    public const string None = "none";
+}

@@ -1,0 +1,4 @@
+public static class GSLoginType
+{
+    public const int UserInitativeLogin = 1;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GameCache
+{
+    public class AvatarTextureCacheObject
+    {
+        public Texture2D Texture;
+    }
+}

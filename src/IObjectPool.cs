@@ -1,0 +1,6 @@
+using FairyGUI;
+
+public interface IObjectPool
+{
+    void ReturnToPool(GObject obj);
+}
