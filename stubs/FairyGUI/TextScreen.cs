@@ -111,6 +111,7 @@ namespace FairyGUI
             string text = o.DescribeText();
             if (!string.IsNullOrEmpty(text)) sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
             if (!o.touchable) sb.Append(" untouchable");
+            if (o.alpha == 0) sb.Append(" transparent");
             if (o is GComponent com)
             {
                 var pages = new List<string>();
