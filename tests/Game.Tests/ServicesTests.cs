@@ -12,25 +12,11 @@ using Xunit;
 
 public class ServicesTests
 {
-    static void RunUntil(Func<bool> done, float seconds)
-    {
-        float end = Time.realtimeSinceStartup + seconds;
-        while (!done() && Time.realtimeSinceStartup < end) EngineLoop.RunFrame();
-    }
-
-    static void Reset(string name)
-    {
-        EngineLoop.Reset();
-        EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
-    }
-
     [Fact]
     public void PurchaseGrantsOnlyWhenPaidAndAcceptedAndThenOnce()
     {
-        Reset("services-iap");
-        GameHost.RegisterScenes();
-        SceneManager.LoadScene(0);
-        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 2 && IAPManager.Instance.GetProducts() != null, 60);
+        GameRun.Start("services-iap");
+        GameRun.RunUntil(() => IAPManager.Instance.GetProducts() != null, 10);
         Assert.NotNull(IAPManager.Instance.GetProducts());
 
         EducationUI.EducationNode.Instance.shopProductEvent();
@@ -44,7 +30,7 @@ public class ServicesTests
         try
         {
             Assert.True(IAPManager.Instance.PurchaseProduct("cooking.gem1"));
-            RunUntil(() => failed > 0, 5);
+            GameRun.RunUntil(() => failed > 0, 5);
             Assert.Equal(1, failed);
             Assert.Equal(0, granted);
             Assert.Equal(gems, education.getTotalGem);
@@ -53,8 +39,8 @@ public class ServicesTests
             PayServerStandIn.AcceptReceipts = true;
             PayServerStandIn.Start(CommonConfig.ServerUrl);
             Assert.True(IAPManager.Instance.PurchaseProduct("cooking.gem1"));
-            RunUntil(() => granted > 0, 10);
-            RunUntil(() => false, 1);
+            GameRun.RunUntil(() => granted > 0, 10);
+            GameRun.RunUntil(() => false, 1);
             Assert.Equal(1, granted);
             Assert.Equal(gems + reward, education.getTotalGem);
         }
@@ -71,7 +57,8 @@ public class ServicesTests
     [Fact]
     public void RankRowsComeBackForTheKeyHighestCountFirst()
     {
-        Reset("services-bmob");
+        EngineLoop.Reset();
+        EngineLoop.DataPath = GameRun.NewSave("services-bmob");
         var bmob = new GameObject("Bmob").AddComponent<BmobUnity>();
         string objectId = null;
         foreach (var (user, count, key) in new[] { ("a", 5.0, "week1"), ("b", 50.0, "week1"), ("c", 0.0, "week1"), ("d", 99.0, "week0") })
@@ -85,7 +72,7 @@ public class ServicesTests
         string[] order = null;
         rank.rankChangeEvent += list => order = list.Keys.ToArray();
         rank.startRank("week1");
-        RunUntil(() => order != null, 2);
+        GameRun.RunUntil(() => order != null, 2);
         Assert.Equal(new[] { "a", "b" }, order);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "bmob.json")));
     }
