@@ -83,6 +83,7 @@ public static class GameHost
                 case "tree": Console.WriteLine(TextScreen.Tree(arg)); break;
                 case "tap": Console.WriteLine(TextScreen.Tap(arg)); break;
                 case "drag": Console.WriteLine(TextScreen.Drag(arg, parts.Length > 2 ? parts[2] : "")); break;
+                case "type": Console.WriteLine(TextScreen.Type(line.Length > 5 ? line.Substring(5) : "")); break;
                 case "back": EngineLoop.PressKey(KeyCode.Escape); break;
                 case "pause":
                     if (!paused) { EngineLoop.SetFocus(false); EngineLoop.SetPause(true); paused = true; }

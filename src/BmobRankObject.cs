@@ -130,7 +130,27 @@ public class BmobRankObject
 
 	public void readSelfRank()
 	{
-		
+		ResourceData resourceData = DataHandler<ResourceDataHandler>.Instance.GetCacheData(0);
+		if(resourceData == null)
+			return;
+
+		// Rows with a count at least the player's own, the player's row included, give a 1-based rank.
+		BmobQuery query = new BmobQuery();
+		query.WhereEqualTo("rankKey", _rankKey).WhereGreaterThanOrEqualTo("count", resourceData.Count);
+
+		bmobUnity.Count<BmobRank>(TABLENAME, query, (resp,exception) =>
+		{
+			if(exception != null)
+			{
+				Debug.Log("查询失败, 失败原因为： " + exception.Message);
+				return;
+			}
+			selfRank = resp.count;
+			if (rankSelfChangeEvent != null)
+			{
+				rankSelfChangeEvent(selfRank);
+			}
+		});
 	}
 
 	public void writeRank()

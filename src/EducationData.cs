@@ -1294,7 +1294,7 @@ public class EducationData
     }
 
     /// <summary>
-    /// Only purchases (FoodSource.Buy) give exp and can raise the max food id, with a popup and
+    /// Only merges (FoodSource.Compound) give exp and can raise the max food id, with a popup and
     /// tracking. Any other source sets the max to this food only while the scene's currentFoodId is
     /// still 0.
     /// </summary>
@@ -1307,7 +1307,7 @@ public class EducationData
         {
             DataHandler<FoodDataHandler>.Instance.addFoodCount(data.id, 1);
         }
-        if (source == (int)FoodSource.Buy)
+        if (source == (int)FoodSource.Compound)
         {
             addExp(getFoodExp(data.id));
             int oldMaxFoodId = currentMaxId;
@@ -2398,12 +2398,12 @@ public class EducationData
 
     public bool checkGemEnough(double cost)
     {
-        return true;
+        return DataHandler<ResourceDataHandler>.Instance.CheckEnough((int)ObjectType.Gem, cost);
     }
 
     public double getGemLackCount(double cost)
     {
-        return 88888888;
+        return DataHandler<ResourceDataHandler>.Instance.GetLackCount((int)ObjectType.Gem, cost);
     }
 
     public void saveResource(int id)

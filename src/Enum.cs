@@ -166,7 +166,7 @@ public static class FoodStatus
     public const int Stay = 2;       //食物停靠状态
     public const int Circle = 3;     //食物循环状态
     public const int Eatting = Circle;
-    public const int FS_MOVING_SERVE = Circle;
+    public const int FS_MOVING_SERVE = Stay;
     public const int FS_NO_CIRCLE = Circle;
 }
 

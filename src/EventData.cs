@@ -383,7 +383,7 @@ public class EventData
         {
             index++;
             singleOvertimeCount = 0;
-            finished = true;
+            finished = false;
         }
         else
         {

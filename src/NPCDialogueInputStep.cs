@@ -83,9 +83,7 @@ public class NPCDialogueInputStep : NPCDialogueStep {
         if (guideNodeLayer != null) {
             NpcDialogNode dialogNode = guideNodeLayer.npcDialogNode;
             dialogNode.touchable = false;
-            // These are removed from the input label itself, while the submit handler was added on
-            // its inputTextField.
-            dialogNode.npcTextNode.inputLabel.onSubmit.Remove(onSubmitEvent);
+            dialogNode.npcTextNode.inputLabel.inputTextField.onSubmit.Remove(onSubmitEvent);
             dialogNode.npcTextNode.inputLabel.onFocusOut.Remove(onFocusOutEvent);
         }
         NotificationCenter.Default.RemoveRegister("TouchGuideLayerMaskNotification", this);

@@ -342,7 +342,7 @@ sealed class PopupManager : SingletonData<PopupManager>
         if (HadPopupOption(PopupNodeOption.EventResourceGet) || osdl != null)
         {
             RemovePopupOption(PopupNodeOption.EventResourceGet);
-            var resourceGetWindow = new ResourceGetWindow(osdl);
+            var resourceGetWindow = new ResourceGetWindow(osdl, false, true);
             SingletonData<PopupManager>.Instance.ShowWindow(resourceGetWindow);
             return;
         }

@@ -107,6 +107,7 @@ public class SettingWindow : PopupWindow<SettingUI.SettingMainNode> {
     void ModifiedName(string name) {
         // An empty name is ignored and the stored name stays in the field.
         if (name == null || name == string.Empty) {
+            ReloadNameView();
             return;
         }
         // A rejected name is put back to the stored one before the error notice is shown.

@@ -572,7 +572,7 @@ namespace GamePurchasing
                 {
                     iapData.VerifyFailed();
                 }
-                if (iapData.productType == ProductType.Subscription)
+                if (iapData.status == IAPStatus.Verified && iapData.productType == ProductType.Subscription)
                 {
                     NotificationCenter.Default.Post("UpdateSubscriptionExpireTime", null, iapData.expireTime);
                 }
@@ -588,7 +588,11 @@ namespace GamePurchasing
                 SendErrorMsg(((EGameErrorCode)response.ErrorCode).toInt(), string.Empty);
             }
             NotificationCenter.Default.Post("NetworkLoading", null, false);
-            NotificationCenter.Default.Post("PurchaseResult", request, response);
+            // A receipt the server refused comes with a successful reply, so it is not passed on.
+            if (iapData.status != IAPStatus.VerifyFailed)
+            {
+                NotificationCenter.Default.Post("PurchaseResult", request, response);
+            }
         }
 
         void GoogleIAPValidating(IAPData data)

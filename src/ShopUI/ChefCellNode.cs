@@ -405,10 +405,10 @@ namespace ShopUI
 
 		private void iconNodeEvent()
 		{
-			// Does nothing while no data has been loaded or the chef is at status 1.
+			// A chef cell does nothing while no data has been loaded or the chef is at status 1.
 			var isLock = _data != null && _data.status == 1;
 
-			if (_data == null || isLock) { return; }
+			if (!IsFacebook && (_data == null || isLock)) { return; }
 
 			if (IsFacebook)
 			{

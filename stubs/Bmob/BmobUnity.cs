@@ -43,6 +43,12 @@ namespace cn.bmob.api
             _answers.Add(() => callback(new QueryCallbackData<T> { results = results }, null));
         }
 
+        public void Count<T>(string tableName, BmobQuery query, Action<CountCallbackData, Exception> callback) where T : BmobTable, new()
+        {
+            int count = query.Apply(Table(tableName).Select(n => (JsonObject)n), true).Count();
+            _answers.Add(() => callback(new CountCallbackData { count = count }, null));
+        }
+
         public void Create(string tableName, BmobTable data, Action<CreateCallbackData, Exception> callback)
         {
             var row = new JsonObject();
@@ -85,12 +91,19 @@ namespace cn.bmob.v3
     public class BmobQuery
     {
         readonly List<(string key, JsonNode value)> _equals = new List<(string, JsonNode)>();
+        readonly List<(string key, double value)> _atLeast = new List<(string, double)>();
         string _descending;
         int _limit = 100;
 
         public BmobQuery WhereEqualTo(string key, object value)
         {
             _equals.Add((key, BmobOutput.ToNode(value)));
+            return this;
+        }
+
+        public BmobQuery WhereGreaterThanOrEqualTo(string key, object value)
+        {
+            _atLeast.Add((key, Convert.ToDouble(value)));
             return this;
         }
 
@@ -106,12 +119,12 @@ namespace cn.bmob.v3
             return this;
         }
 
-        internal IEnumerable<JsonObject> Apply(IEnumerable<JsonObject> rows)
+        internal IEnumerable<JsonObject> Apply(IEnumerable<JsonObject> rows, bool all = false)
         {
-            rows = rows.Where(r => _equals.All(e => JsonNode.DeepEquals(r[e.key], e.value)));
+            rows = rows.Where(r => _equals.All(e => JsonNode.DeepEquals(r[e.key], e.value)) && _atLeast.All(a => r[a.key] != null && r[a.key].GetValue<double>() >= a.value));
             if (_descending != null)
                 rows = rows.OrderByDescending(r => r[_descending] == null ? double.MinValue : r[_descending].GetValue<double>());
-            return rows.Take(_limit);
+            return all ? rows : rows.Take(_limit);
         }
     }
 }
@@ -121,6 +134,7 @@ namespace cn.bmob.response
     public class QueryCallbackData<T> { public List<T> results; }
     public class CreateCallbackData { public string objectId; public string createdAt; }
     public class UpdateCallbackData { public string updatedAt; }
+    public class CountCallbackData { public int count; }
 }
 
 namespace cn.bmob.io

@@ -1,7 +1,7 @@
 // Stands in for the phone screen and touch of FairyGUI: the visible UI as text, taps and drags by path.
 // PATH: keys from GRoot down, '/'-separated. A child's key is its name, or its type name when it has none;
 // 'key[N]' is the N-th (0-based) child with that key, a bare key the first. A drag moves the object's xy to the
-// target's centre.
+// target's centre. Type fills the focused text input.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -37,6 +37,18 @@ namespace FairyGUI
             Vector2 pos = target.TransformPoint(target.size / 2, obj.parent);
             TouchSim.Drag(obj, pos);
             return "dragged " + path + " to " + targetPath;
+        }
+
+        // The phone keyboard: replaces the focused input's text, then "done" submits and closes the keyboard.
+        public static string Type(string text)
+        {
+            var input = GRoot.inst.focus as GTextInput;
+            if (input == null) return "error: no text field has focus";
+            input.text = text;
+            input.inputTextField.onSubmit.Call();
+            GRoot.inst.focus = null;
+            input.onFocusOut.Call();
+            return "typed " + text;
         }
 
         static string Check(GObject obj, string path)

@@ -8,6 +8,7 @@
 //     <ELEMENT name="x" xy="x,y" size="w,h" scale="sx,sy" pivot="px,py" anchor="true" rotation="r" alpha="a"
 //              visible="false" touchable="false" text="" title="" icon="" url="" selected="true" value="" max=""
 //              gear="ctrl:page,page"  (shown only on these pages, by name or index, of the owner's controller ctrl)
+//              page="ctrl:page"  (button: a click selects this page of the owner's controller ctrl, as a tab)
 //              src="Package/Component" or "ui://..."  (component: a nested layout, built the same way)
 //              defaultItem="ui://..." layout="row" lineGap="n"  (list) />
 //   </displayList>
@@ -205,6 +206,12 @@ namespace FairyGUI
             {
                 if ((s = e.GetAttribute("title")) != null) b.title = s;
                 if (e.HasAttribute("selected")) b.selected = e.GetAttributeBool("selected", false);
+                if ((s = e.GetAttribute("page")) != null)
+                {
+                    var ctrl = owner.GetController(s.Substring(0, s.IndexOf(':')));
+                    string page = s.Substring(s.IndexOf(':') + 1);
+                    b.onClick.Add(() => ctrl.selectedPage = page);
+                }
             }
             else if (obj is GLabel l && (s = e.GetAttribute("title")) != null) l.title = s;
             else if (obj is GLoader ld && (s = e.GetAttribute("url")) != null) ld.url = s;

@@ -1,6 +1,5 @@
 // Stand-in for NativeShare (share sheet): prints what a phone would share.
 using System.Collections.Generic;
-using UnityEngine;
 
 public class NativeShare
 {
@@ -11,5 +10,5 @@ public class NativeShare
     public NativeShare SetText(string text) { this.text = text; return this; }
     public NativeShare AddFile(string filePath, string mime = null) { files.Add(filePath); return this; }
 
-    public void Share() => Debug.Log($"[Share] title: {title} | text: {text}" + (files.Count > 0 ? " | files: " + string.Join(", ", files) : ""));
+    public void Share() => System.Console.WriteLine($"[Share] title: {title} | text: {text}" + (files.Count > 0 ? " | files: " + string.Join(", ", files) : ""));
 }

@@ -29,7 +29,7 @@ namespace UTNotifications
         public int Badge { get; private set; }
         bool enabled = true, initialized;
 
-        static void Print(string text) => Debug.Log("[Notifications] " + text);
+        static void Print(string text) => System.Console.WriteLine("[Notifications] " + text);
 
         public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false)
         {
@@ -37,7 +37,9 @@ namespace UTNotifications
             return true;
         }
 
-        public bool NotificationsAllowed() => true;
+        // The player's permission on the device; a test may refuse it.
+        public bool Allowed = true;
+        public bool NotificationsAllowed() => Allowed;
         public bool NotificationsEnabled() => enabled;
 
         public void SetNotificationsEnabled(bool enabled)

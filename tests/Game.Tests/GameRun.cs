@@ -17,8 +17,11 @@ public static class GameRun
     {
         EngineLoop.Reset();
         EngineLoop.DataPath = save ?? NewSave(name);
-        // A new process has no Global yet; the constructor replaces the one a test before left behind.
-        new Global();
+        // A new process has no Global until the Loading scene asks for it; the constructor replaces the one a
+        // test before left behind, once the Loading scene's objects stand.
+        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> renew = null;
+        renew = (scene, mode) => { if (scene.buildIndex == 1) { SceneManager.sceneLoaded -= renew; new Global(); } };
+        SceneManager.sceneLoaded += renew;
         GameHost.RegisterScenes();
         SceneManager.LoadScene(0);
         RunUntil(() => SceneManager.GetActiveScene().buildIndex == 2 && EducationUI.EducationNode.Instance != null, 60);
