@@ -100,6 +100,7 @@ public sealed class ChefDataHandler : DataHandler<ChefDataHandler> {
     }
 
     public override void CleanCacheData() {
+        _chefDatas.Clear();
     }
 
     public override void SaveCacheData() {

@@ -2881,9 +2881,8 @@ public class EducationData
     public void checkPopupSubscriptionGem(bool popup = false)
     {
         Debug.Log("subscription.checkPopupSubscriptionGem start");
-        // Passing popup shows the window straight away, and the check runs even without an active
-        // subscription.
-        if (!subscriptionIsActive && !popup)
+        // Passing popup shows the window straight away instead of queueing it.
+        if (!subscriptionIsActive)
         {
             return;
         }

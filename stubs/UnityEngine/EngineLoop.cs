@@ -183,7 +183,7 @@ namespace UnityEngine
             foreach (var line in System.IO.File.ReadAllLines(file))
             {
                 Type type = null;
-                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies()) type ??= asm.GetType(line.Trim());
+                foreach (var asm in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(EngineLoop).Assembly).Assemblies) type ??= asm.GetType(line.Trim());
                 if (type == null) { if (line.Trim().Length > 0) Debug.LogError($"Prefab {name}: no class {line.Trim()}"); continue; }
                 var c = (Component)Activator.CreateInstance(type, true);
                 c.gameObject = go;

@@ -63,7 +63,7 @@ public class EventTests : System.IDisposable
     }
 
     [Fact]
-    public void TheWorldMapShowsTheLockWindowUntilACityUnlocksThenTheCityPopup()
+    public void TheWorldMapShowsTheLockWindowUntilACityUnlocksThenTheCityPopup() => GameRun.Isolated(() =>
     {
         Start("events-map");
         TapWhenShown(WorldMap);
@@ -78,10 +78,10 @@ public class EventTests : System.IDisposable
         string alert = TextScreen.Tree(Alert + "mainNode");
         Assert.Contains("status=eventEnter", alert);
         Assert.Contains("\"Paris\"", alert);
-    }
+    });
 
     [Fact]
-    public void EnteringACityHopsThroughLoadingAndReloadsTheKitchenAsThatCity()
+    public void EnteringACityHopsThroughLoadingAndReloadsTheKitchenAsThatCity() => GameRun.Isolated(() =>
     {
         OpenParisOnTheMap("events-enter");
         var loaded = new System.Collections.Generic.List<int>();
@@ -97,10 +97,10 @@ public class EventTests : System.IDisposable
         Assert.Equal(1, Paris.enterCount);
         Assert.Equal(3, Paris.goldKey);
         Assert.Contains("tableNode (TableNode) [eventType=paris", TextScreen.Tree("EducationAdapterNode"));
-    }
+    });
 
     [Fact]
-    public void PlayingStartsTheCountdownOnceAndTheBackButtonReturnsHomeToTheMap()
+    public void PlayingStartsTheCountdownOnceAndTheBackButtonReturnsHomeToTheMap() => GameRun.Isolated(() =>
     {
         EnterParis("events-play");
         Assert.Contains("status=eventShow", TextScreen.Tree(Alert + "mainNode"));
@@ -116,10 +116,10 @@ public class EventTests : System.IDisposable
         GameRun.RunUntil(() => EducationNode.Instance != null && !Data.currentEventData.isEvent && Shows("EventWindow"), 10);
         Assert.Equal("main", SingletonData<SettingManager>.Instance.currentSceneName);
         Assert.True(Shows("EventWindow"));
-    }
+    });
 
     [Fact]
-    public void AtTimeOutGemsBuyOneExtension()
+    public void AtTimeOutGemsBuyOneExtension() => GameRun.Isolated(() =>
     {
         EnterParis("events-overtime");
         TapWhenShown(Alert + "closeButton");
@@ -134,10 +134,10 @@ public class EventTests : System.IDisposable
         Assert.Equal(EventStatus.Unlock, Paris.status);
         Assert.Equal(3600, Paris.limitRemainTime);
         Assert.False(Paris.checkOvertime());
-    }
+    });
 
     [Fact]
-    public void AtTimeOutWithoutAnExtensionTheProgressIsClearedAndGemsRetryTheCity()
+    public void AtTimeOutWithoutAnExtensionTheProgressIsClearedAndGemsRetryTheCity() => GameRun.Isolated(() =>
     {
         EnterParis("events-timeout");
         TapWhenShown(Alert + "closeButton");
@@ -156,10 +156,10 @@ public class EventTests : System.IDisposable
         GameRun.RunUntil(() => EducationNode.Instance != null && Data.currentEventData.isEvent, 10);
         Assert.Equal(gems - 20, Data.getTotalGem);
         Assert.Equal(EventStatus.Unlock, Paris.status);
-    }
+    });
 
     [Fact]
-    public void ReachingTheTopDishPaysTheRewardsOnceAndSendsTheEventToRefresh()
+    public void ReachingTheTopDishPaysTheRewardsOnceAndSendsTheEventToRefresh() => GameRun.Isolated(() =>
     {
         EnterParis("events-complete");
         TapWhenShown(Alert + "closeButton");
@@ -184,7 +184,7 @@ public class EventTests : System.IDisposable
         TapWhenShown("EventInsertWindow/EventInsertMainNode/closeButton");
         GameRun.RunUntil(() => EducationNode.Instance != null && !Data.currentEventData.isEvent, 10);
         Assert.True(Paris.needClearData);
-    }
+    });
 
     static string PathOf(GObject o)
     {
@@ -198,7 +198,7 @@ public class EventTests : System.IDisposable
     }
 
     [Fact]
-    public void ReachingTheUnlockDishOpensEventUnlockWindow()
+    public void ReachingTheUnlockDishOpensEventUnlockWindow() => GameRun.Isolated(() =>
     {
         Start("events-unlock");
         DataHandler<UnlockSystemDataHandler>.Instance.checkUnlockSystemByFoodId(4);
@@ -206,5 +206,5 @@ public class EventTests : System.IDisposable
         Assert.Contains("\"Paris unlock\"", TextScreen.Tree("EventUnlockWindow"));
         Assert.Equal(EventStatus.Unlock, Paris.status);
         Assert.Equal(EventStatus.Lock, DataHandler<EventDataHandler>.Instance.getEventData("tokyo").status);
-    }
+    });
 }

@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -50,5 +53,39 @@ public static class GameRun
         process.StandardInput.Close();
         process.WaitForExit(120000);
         return output.Result;
+    }
+
+    /// <summary>
+    /// Runs a test body as in a new process: the game, its stand-ins and this test assembly are loaded afresh, so no
+    /// static state of a game an earlier test played is left. The body is a lambda that captures nothing; its
+    /// arguments are passed on.
+    /// </summary>
+    public static void Isolated(Delegate body, params object[] args)
+    {
+        var context = new FreshContext();
+        try
+        {
+            var tests = context.LoadFromAssemblyPath(typeof(GameRun).Assembly.Location);
+            var method = (MethodInfo)tests.ManifestModule.ResolveMethod(body.Method.MetadataToken);
+            method.Invoke(method.IsStatic ? null : Activator.CreateInstance(method.DeclaringType, true), args);
+        }
+        catch (TargetInvocationException e)
+        {
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
+        finally
+        {
+            context.Unload();
+        }
+    }
+
+    class FreshContext : AssemblyLoadContext
+    {
+        static readonly string[] Fresh = { "Game", "Stubs", "Host", "Game.Tests" };
+
+        public FreshContext() : base(isCollectible: true) { }
+
+        protected override Assembly Load(AssemblyName name) =>
+            Array.IndexOf(Fresh, name.Name) >= 0 ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
     }
 }

@@ -12,7 +12,7 @@ public class LayoutTests
     // With the game started (its singletons and data are what some components read while they are built),
     // every layout under Resources/UI builds, through the binders' registrations, into its own class.
     [Fact]
-    public void EveryComponentIsCreatedFromItsLayout()
+    public void EveryComponentIsCreatedFromItsLayout() => GameRun.Isolated(() =>
     {
         EngineLoop.Reset();
         EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "game-layout-" + Guid.NewGuid().ToString("N"));
@@ -40,5 +40,5 @@ public class LayoutTests
             }
         }
         Assert.True(failed.Count == 0, string.Join("\n", failed));
-    }
+    });
 }

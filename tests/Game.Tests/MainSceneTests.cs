@@ -6,7 +6,7 @@ using Xunit;
 public class MainSceneTests
 {
     [Fact]
-    public void ANewPlayerReachesTheKitchenAndItsGameLoopRuns()
+    public void ANewPlayerReachesTheKitchenAndItsGameLoopRuns() => GameRun.Isolated(() =>
     {
         GameRun.Start("main-scene");
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
@@ -14,10 +14,10 @@ public class MainSceneTests
         GameRun.RunUntil(() => EducationNode.Instance.status == GameStatus.Progress, 10);
         Assert.Equal(GameStatus.Progress, EducationNode.Instance.status);
         Assert.Contains("quickBuyBtn", FairyGUI.TextScreen.Tree(""));
-    }
+    });
 
     [Fact]
-    public void ASecondStartReadsTheSavedUser()
+    public void ASecondStartReadsTheSavedUser() => GameRun.Isolated(() =>
     {
         string save = GameRun.NewSave("second-start");
         GameRun.Host(save, "wait 2");
@@ -27,5 +27,5 @@ public class MainSceneTests
 
         GameRun.Start("second-start", save);
         Assert.Equal(userId, DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId);
-    }
+    });
 }

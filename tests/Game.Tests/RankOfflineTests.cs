@@ -26,7 +26,7 @@ public class RankOfflineTests
     }
 
     [Fact]
-    public void RankWindowListsTheWeekRowsByGoldWithTheOwnPlace()
+    public void RankWindowListsTheWeekRowsByGoldWithTheOwnPlace() => GameRun.Isolated(() =>
     {
         string save = GameRun.NewSave("rank");
         GameRun.Start("rank", save);
@@ -54,10 +54,10 @@ public class RankOfflineTests
         Assert.Equal(new[] { "a's", "b's", "mine", "c's", "mine" }, names);
         Assert.Contains("titleLabel (GTextField) \"3\"", TextScreen.Tree("RankWindow/RankMainNode/mainNode/joinedNode/mySelfRankNode"));
         Assert.Contains("End in: ", joined);
-    }
+    });
 
     [Fact]
-    public void OfflineRewardCreditsTheCappedAbsenceAndTheAdDoublesIt()
+    public void OfflineRewardCreditsTheCappedAbsenceAndTheAdDoublesIt() => GameRun.Isolated(() =>
     {
         string save = GameRun.NewSave("offline");
         GameRun.Start("offline", save);
@@ -82,5 +82,5 @@ public class RankOfflineTests
         Assert.Contains("[Ad] showing", said);
         Assert.Contains("error: no object at OfflineRewardWindow", said);
         Assert.Equal("$ " + (double.Parse(labels[1].Substring(2)) + reward * 2).toMPString(), labels[2]);
-    }
+    });
 }

@@ -13,7 +13,7 @@ using Xunit;
 public class ServicesTests
 {
     [Fact]
-    public void PurchaseGrantsOnlyWhenPaidAndAcceptedAndThenOnce()
+    public void PurchaseGrantsOnlyWhenPaidAndAcceptedAndThenOnce() => GameRun.Isolated(() =>
     {
         GameRun.Start("services-iap");
         GameRun.RunUntil(() => IAPManager.Instance.GetProducts() != null, 10);
@@ -52,10 +52,10 @@ public class ServicesTests
             NotificationCenter.Default.RemoveRegister("BuyProductResult", owner, null);
             NotificationCenter.Default.RemoveRegister("PurchaseFailed", owner, null);
         }
-    }
+    });
 
     [Fact]
-    public void RankRowsComeBackForTheKeyHighestCountFirst()
+    public void RankRowsComeBackForTheKeyHighestCountFirst() => GameRun.Isolated(() =>
     {
         EngineLoop.Reset();
         EngineLoop.DataPath = GameRun.NewSave("services-bmob");
@@ -75,5 +75,5 @@ public class ServicesTests
         GameRun.RunUntil(() => order != null, 2);
         Assert.Equal(new[] { "a", "b" }, order);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "bmob.json")));
-    }
+    });
 }

@@ -4,7 +4,7 @@ using Xunit;
 public class SkillTests
 {
     [Fact]
-    public void NewDishOpensItsLidThroughItsSkills()
+    public void NewDishOpensItsLidThroughItsSkills() => GameRun.Isolated(() =>
     {
         GameRun.Start("skills");
         GameRun.RunUntil(() => EducationNode.Instance.status == GameStatus.Progress, 10);
@@ -21,5 +21,5 @@ public class SkillTests
         GameRun.Wait(1.5f);
         Assert.Equal(2, food.foodStatus);
         Assert.Equal(2, food.foodData.status);
-    }
+    });
 }

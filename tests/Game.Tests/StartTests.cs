@@ -10,7 +10,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void StartSceneLoadsTheLoadingScene()
+    public void StartSceneLoadsTheLoadingScene() => GameRun.Isolated(() =>
     {
         EngineLoop.Reset();
         EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "game-start-" + Guid.NewGuid().ToString("N"));
@@ -25,5 +25,5 @@ public class StartTests
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         Assert.Null(GameObject.Find("StartController"));
         Assert.NotNull(GameObject.Find("LoadingController"));
-    }
+    });
 }
