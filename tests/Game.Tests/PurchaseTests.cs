@@ -15,19 +15,9 @@ public class PurchaseTests
 
     static EducationData Data => EducationNode.Instance.mainData;
 
-    /// <summary>Windows a test before left open in an earlier in-process game still listen for purchase results.</summary>
-    static void DropStaleWindows()
-    {
-        var receivers = (System.Collections.IList)typeof(NotificationCenter).GetField("_receivers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(NotificationCenter.Default);
-        foreach (var r in receivers.Cast<object>().ToArray())
-            if (r.GetType().GetField("observer").GetValue(r) is Window w && w.parent != GRoot.inst)
-                NotificationCenter.Default.RemoveRegister(w);
-    }
-
     static void Play(string name, Action run)
     {
         GameRun.Start(name);
-        DropStaleWindows();
         GameRun.RunUntil(() => IAPManager.Instance.GetProducts() != null, 10);
         StandInStore.PurchasesPaid = true;
         PayServerStandIn.AcceptReceipts = true;
@@ -45,7 +35,7 @@ public class PurchaseTests
     {
         string said = null;
         GameRun.RunUntil(() => (said = TextScreen.Tap(path)).StartsWith("tapped"), 5);
-        Assert.True(said.StartsWith("tapped"), said + "\n" + TextScreen.Tree(""));
+        Assert.Equal("tapped " + path, said);
     }
 
     static double Reward(int id, string key = "resourceGem") =>
@@ -54,7 +44,7 @@ public class PurchaseTests
     static bool Shown(string window) => TextScreen.Tree("").Contains("\n  " + window);
 
     [Fact]
-    public void SubscriptionPerksEndAtItsExpiry()
+    public void SubscriptionPerksEndAtItsExpiry() => GameRun.Isolated(() =>
     {
         Play("purchase-sub", () =>
         {
@@ -77,7 +67,7 @@ public class PurchaseTests
             Assert.Equal(ChefStatus.Unlocking, chef.status);
             Assert.Equal(0, DataHandler<SubscriptionDataHandler>.Instance.expiredTime);
         });
-    }
+    });
 
     static void LeaveAndComeBack()
     {
@@ -97,7 +87,7 @@ public class PurchaseTests
     }
 
     [Fact]
-    public void DailyVipGemsComeOncePerLocalDay()
+    public void DailyVipGemsComeOncePerLocalDay() => GameRun.Isolated(() =>
     {
         GameRun.Start("purchase-vip");
         GameRun.Wait(3);
@@ -114,10 +104,10 @@ public class PurchaseTests
         LeaveAndComeBack();
         LeaveAndComeBack();
         ClaimVipGems(Data.subscriptionConfig.RewardId2);
-    }
+    });
 
     [Fact]
-    public void BoostOfferShowsFromLevelSevenOnTheSecondCheckOnceADay()
+    public void BoostOfferShowsFromLevelSevenOnTheSecondCheckOnceADay() => GameRun.Isolated(() =>
     {
         GameRun.Start("purchase-offer");
         GameRun.Wait(3);
@@ -129,17 +119,21 @@ public class PurchaseTests
         LeaveAndComeBack();
         LeaveAndComeBack();
         LeaveAndComeBack();
-        Assert.True(Shown("BoostWindow"), string.Join(",", TextScreen.Tree("").Split('\n').Where(l => l.StartsWith("  ") && !l.StartsWith("   "))) + DataHandler<SubscriptionDataHandler>.Instance.checkPopupBoostWindowCount + " " + DataHandler<SubscriptionDataHandler>.Instance.lastPopupBoostWindowTime + " " + AdsUtils.PlayAds);
-        Tap("BoostWindow/BoostMainNode/closeButton");
-        GameRun.RunUntil(() => !Shown("BoostWindow"), 3);
+        Assert.True(Shown("BoostWindow"));
+        var sub = DataHandler<SubscriptionDataHandler>.Instance;
+        double shownAt = sub.lastPopupBoostWindowTime;
         LeaveAndComeBack();
         LeaveAndComeBack();
+        Assert.Equal((shownAt, 0), (sub.lastPopupBoostWindowTime, sub.checkPopupBoostWindowCount));
+
+        sub.lastPopupBoostWindowTime -= 86400;
         LeaveAndComeBack();
-        Assert.False(Shown("BoostWindow"));
-    }
+        LeaveAndComeBack();
+        Assert.True(sub.lastPopupBoostWindowTime > shownAt);
+    });
 
     [Fact]
-    public void GiftPackIsGrantedOnceUpToItsLimit()
+    public void GiftPackIsGrantedOnceUpToItsLimit() => GameRun.Isolated(() =>
     {
         Play("purchase-pack", () =>
         {
@@ -158,10 +152,10 @@ public class PurchaseTests
             Assert.Equal(1, granted[0].LimitCount);
             Assert.DoesNotContain("ShopProductPackNode", TextScreen.Tree("ShopProductWindow"));
         });
-    }
+    });
 
     [Fact]
-    public void RemoveAdsPurchaseThanksOnceAndGrantsNothingElse()
+    public void RemoveAdsPurchaseThanksOnceAndGrantsNothingElse() => GameRun.Isolated(() =>
     {
         Play("purchase-ads", () =>
         {
@@ -174,10 +168,10 @@ public class PurchaseTests
             Assert.Contains("THANK YOU", TextScreen.Tree("SimpleAlertWindow"));
             Assert.Equal(gems, Data.getTotalGem);
         });
-    }
+    });
 
     [Fact]
-    public void PiggyBankPaysOutOnceAndEmpties()
+    public void PiggyBankPaysOutOnceAndEmpties() => GameRun.Isolated(() =>
     {
         Play("purchase-piggy", () =>
         {
@@ -198,10 +192,10 @@ public class PurchaseTests
             GameRun.Wait(2);
             Assert.Equal(gems + bank.config.maxGem, Data.getTotalGem);
         });
-    }
+    });
 
     [Fact]
-    public void AReceiptTheServerRefusesGrantsNothing()
+    public void AReceiptTheServerRefusesGrantsNothing() => GameRun.Isolated(() =>
     {
         Play("purchase-refused", () =>
         {
@@ -219,10 +213,10 @@ public class PurchaseTests
             Assert.Equal((1, 0), (answers, granted));
             Assert.Equal(gems, Data.getTotalGem);
         });
-    }
+    });
 
     [Fact]
-    public void RestoreFindsNothingAndCancelOpensTheStorePage()
+    public void RestoreFindsNothingAndCancelOpensTheStorePage() => GameRun.Isolated(() =>
     {
         GameRun.Start("purchase-settings");
         Tap(Main + "settingBtn");
@@ -238,5 +232,5 @@ public class PurchaseTests
         try { Tap("SettingWindow/SettingMainNode/mainNode/cancelSubscriptionBtn"); }
         finally { Console.SetOut(console); }
         Assert.Contains("[OpenURL] itms-apps://apps.apple.com/account/subscriptions", printed.ToString());
-    }
+    });
 }
