@@ -4,26 +4,13 @@ using FairyGUI;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class EventTests : System.IDisposable
+public class EventTests
 {
     const string WorldMap = "EducationAdapterNode/adaoterNode/mainNode/worldMapBtn";
     const string Alert = "EventAlertWindow/EventAlertMainNode/";
 
     static EventData Paris => DataHandler<EventDataHandler>.Instance.getEventData("paris");
     static EducationData Data => EducationNode.Instance.mainData;
-
-    // A new process starts in the home city with fresh events; the in-process game keeps what the last test left.
-    public EventTests() => Dispose();
-
-    public void Dispose()
-    {
-        SingletonData<SettingManager>.Instance.CleanCacheData();
-        var popups = typeof(SingletonData<>).MakeGenericType(typeof(Global).Assembly.GetType("PopupManager")).GetProperty("Instance").GetValue(null);
-        popups.GetType().GetMethod("clearOption").Invoke(popups, null);
-        // Fresh event objects: the handler keeps them across saves, with the old scenes' handlers attached.
-        ((System.Collections.IDictionary)typeof(EventDataHandler).GetField("_eventDatas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .GetValue(DataHandler<EventDataHandler>.Instance)).Clear();
-    }
 
     static void Start(string name)
     {
@@ -171,7 +158,7 @@ public class EventTests : System.IDisposable
         GameRun.RunUntil(() => threes.All(f => f.foodStatus == 2), 2);
         double gems = Data.getTotalGem;
 
-        TextScreen.Drag(PathOf(threes[1].node), PathOf(threes[0].node));
+        TextScreen.Drag(GameRun.PathOf(threes[1].node), GameRun.PathOf(threes[0].node));
         TapWhenShown("MergeFoodWindow/MergeFoodMainNode/closeButton");
         GameRun.RunUntil(() => Shows("EventInsertWindow"), 3);
         Assert.Equal(gems + 10, Data.getTotalGem);
@@ -185,17 +172,6 @@ public class EventTests : System.IDisposable
         GameRun.RunUntil(() => EducationNode.Instance != null && !Data.currentEventData.isEvent, 10);
         Assert.True(Paris.needClearData);
     });
-
-    static string PathOf(GObject o)
-    {
-        var parts = new System.Collections.Generic.List<string>();
-        for (; o != GRoot.inst; o = o.parent)
-        {
-            string key = string.IsNullOrEmpty(o.name) ? o.GetType().Name : o.name;
-            parts.Insert(0, key + "[" + o.parent.GetChildren().TakeWhile(c => c != o).Count(c => (string.IsNullOrEmpty(c.name) ? c.GetType().Name : c.name) == key) + "]");
-        }
-        return string.Join("/", parts);
-    }
 
     [Fact]
     public void ReachingTheUnlockDishOpensEventUnlockWindow() => GameRun.Isolated(() =>

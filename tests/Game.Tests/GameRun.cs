@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
+using FairyGUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -37,6 +40,20 @@ public static class GameRun
     }
 
     public static void Wait(float seconds) => RunUntil(() => false, seconds);
+
+    /// <summary>The host's path of a UI object: keys from GRoot down, each with its place among equal keys.</summary>
+    public static string PathOf(GObject o)
+    {
+        var parts = new List<string>();
+        for (; o != GRoot.inst; o = o.parent)
+        {
+            string key = Key(o);
+            parts.Insert(0, key + "[" + o.parent.GetChildren().TakeWhile(c => c != o).Count(c => Key(c) == key) + "]");
+        }
+        return string.Join("/", parts);
+    }
+
+    public static string Key(GObject o) => string.IsNullOrEmpty(o.name) ? o.GetType().Name : o.name;
 
     /// <summary>Runs the host program with the save folder and commands (one a line) and returns what it printed.</summary>
     public static string Host(string save, params string[] commands)

@@ -46,19 +46,6 @@ public class GuideTests
         GameRun.RunUntil(() => Node.status == GameStatus.Progress, 10);
     }
 
-    static string PathOf(GObject o)
-    {
-        var parts = new List<string>();
-        for (; o != GRoot.inst; o = o.parent)
-        {
-            string key = Key(o);
-            parts.Insert(0, key + "[" + o.parent.GetChildren().TakeWhile(c => c != o).Count(c => Key(c) == key) + "]");
-        }
-        return string.Join("/", parts);
-    }
-
-    static string Key(GObject o) => string.IsNullOrEmpty(o.name) ? o.GetType().Name : o.name;
-
     // Repeats the player's action each frame until the condition holds.
     static void Until(Func<bool> done, Action act, float seconds = 5)
     {
@@ -71,8 +58,8 @@ public class GuideTests
     {
         for (int i = 0; i < 2; i++) Node.unitMgr.createFoodById(id, 2, Node.unitMgr.getUnusedPlate());
         var pair = Foods.Where(f => f.foodData.id == id).ToList();
-        foreach (Food f in pair) Until(() => f.foodStatus == FoodStatus.Stay, () => TextScreen.Tap(PathOf(f.node)));
-        TextScreen.Drag(PathOf(pair[1].node), PathOf(pair[0].node));
+        foreach (Food f in pair) Until(() => f.foodStatus == FoodStatus.Stay, () => TextScreen.Tap(GameRun.PathOf(f.node)));
+        TextScreen.Drag(GameRun.PathOf(pair[1].node), GameRun.PathOf(pair[0].node));
         CloseWindows();
     }
 
@@ -83,7 +70,7 @@ public class GuideTests
         Until(() => GRoot.inst.GetTopWindow() == null, () =>
         {
             Window w = GRoot.inst.GetTopWindow();
-            if (Time.time > next && TextScreen.Tap(PathOf(w) + "/" + Key(w.contentPane) + "[0]/closeButton").StartsWith("tapped")) next = Time.time + 1;
+            if (Time.time > next && TextScreen.Tap(GameRun.PathOf(w) + "/" + GameRun.Key(w.contentPane) + "[0]/closeButton").StartsWith("tapped")) next = Time.time + 1;
         }, 10);
     }
 
@@ -97,12 +84,12 @@ public class GuideTests
         Assert.Equal(1, Guide);
         Until(() => Step == 2, () => TextScreen.Tap(Mask));
         Until(() => Step == 3, () => TextScreen.Tap(Table + "/quickBuyBtn"));
-        Until(() => Step == 4, () => TextScreen.Drag(PathOf(Foods[1].node), PathOf(Foods[0].node)));
+        Until(() => Step == 4, () => TextScreen.Drag(GameRun.PathOf(Foods[1].node), GameRun.PathOf(Foods[0].node)));
         Until(() => Step == 5, () => TextScreen.Tap("MergeFoodWindow/MergeFoodMainNode/closeButton"));
-        Until(() => Step == 6, () => TextScreen.Drag(PathOf(Foods[0].node), Table + "/startNode"));
-        Until(() => Step == 7, () => TextScreen.Tap(PathOf(Foods[0].node)));
+        Until(() => Step == 6, () => TextScreen.Drag(GameRun.PathOf(Foods[0].node), Table + "/startNode"));
+        Until(() => Step == 7, () => TextScreen.Tap(GameRun.PathOf(Foods[0].node)));
         Until(() => Step == 8, () => TextScreen.Tap(Mask));
-        Until(() => Step == 9, () => TextScreen.Tap(PathOf(Foods[1].node)));
+        Until(() => Step == 9, () => TextScreen.Tap(GameRun.PathOf(Foods[1].node)));
         Until(() => GRoot.inst.focus is GTextInput, () => TextScreen.Tap(Mask));
         Assert.Equal("typed Chez Bob", TextScreen.Type("Chez Bob"));
         GameRun.RunUntil(() => Guide == 0, 3);
@@ -118,7 +105,7 @@ public class GuideTests
         StartWith("guide2", 2);
         string save = EngineLoop.DataPath;
         Node.unitMgr.createFoodById(1, 2, Node.unitMgr.getUnusedPlate());
-        Until(() => Foods[0].foodStatus == FoodStatus.Stay, () => TextScreen.Tap(PathOf(Foods[0].node)));
+        Until(() => Foods[0].foodStatus == FoodStatus.Stay, () => TextScreen.Tap(GameRun.PathOf(Foods[0].node)));
         Post("Guide2CheckNotification");
         GameRun.Wait(0.3f);
         Assert.Equal(2, Guide);
@@ -141,7 +128,7 @@ public class GuideTests
         Until(() => Node.unitMgr.getPlateFull(), () => TextScreen.Tap(Table + "/quickBuyBtn"), 10);
         Post("Guide5CheckNotification");
         Assert.Equal(0, Guide);
-        TextScreen.Drag(PathOf(Foods[0].node), "EducationAdapterNode/adaoterNode/mainNode/trashBtn");
+        TextScreen.Drag(GameRun.PathOf(Foods[0].node), "EducationAdapterNode/adaoterNode/mainNode/trashBtn");
         GameRun.Wait(0.2f);
         Post("Guide5CheckNotification");
         GameRun.Wait(0.3f);
@@ -161,7 +148,7 @@ public class GuideTests
         Until(() => Step == 2, () => TextScreen.Tap(Table + "/speedBtn"));
         Until(() => Step == 3, () => TextScreen.Tap("PropWindow/PropMainNode/mainNode/gemBtn"));
         Until(() => Step == 4, () => TextScreen.Tap("PropWindow/PropMainNode/closeButton"));
-        Until(() => Guide == 0, () => TextScreen.Drag(PathOf(Foods[0].node), Table + "/startNode"));
+        Until(() => Guide == 0, () => TextScreen.Drag(GameRun.PathOf(Foods[0].node), Table + "/startNode"));
         Assert.True(Saved(3));
     });
 
@@ -175,7 +162,7 @@ public class GuideTests
         Until(() => Step == 2, () => TextScreen.Tap(Table + "/shopBtn"));
         Until(() => Step == 4, () => TextScreen.Tap("ShopWindow/ShopMainNode/mainNode/epocureTapBtn"));
         Node.mainData.addGem(10000);
-        Until(() => Step == 5, () => TextScreen.Tap(PathOf(((ShopUI.ShopMainNode)GRoot.inst.GetTopWindow().contentPane).mainNode.getChefCellNode().gemBtn)));
+        Until(() => Step == 5, () => TextScreen.Tap(GameRun.PathOf(((ShopUI.ShopMainNode)GRoot.inst.GetTopWindow().contentPane).mainNode.getChefCellNode().gemBtn)));
         Until(() => Step == 6, () => TextScreen.Tap("ShopWindow/ShopMainNode/closeButton"));
         Until(() => Step == 7, () => TextScreen.Tap("GastronomeWindow/GastronomeMainNode/closeButton"));
         Until(() => Guide == 0, () => TextScreen.Tap("EducationAdapterNode/adaoterNode/mainNode/worldMapBtn"));
@@ -202,10 +189,10 @@ public class GuideTests
         CloseWindows();
         GameRun.RunUntil(() => Step == 1, 1);
         Assert.Equal(7, Guide);
-        Until(() => Guide == 0, () => TextScreen.Tap(PathOf(Node.getRightButtonById(1))));
+        Until(() => Guide == 0, () => TextScreen.Tap(GameRun.PathOf(Node.getRightButtonById(1))));
         Assert.Equal("join", ((RankUI.RankMainNode)GRoot.inst.GetTopWindow().contentPane).mainNode.status.selectedPage);
         Until(() => Guide == 10, () => TextScreen.Tap("RankWindow/RankMainNode/closeButton"));
-        Until(() => Step == 2, () => TextScreen.Tap(PathOf(Node.getRightButtonById(4))));
+        Until(() => Step == 2, () => TextScreen.Tap(GameRun.PathOf(Node.getRightButtonById(4))));
         Until(() => Guide == 0, () => TextScreen.Tap("TurntableWindow/TurntableMainNode/mainNode/gemBtn"));
         Assert.True(Saved(10));
     });
@@ -215,7 +202,7 @@ public class GuideTests
     {
         StartWith("guide8", 8);
         for (int id = 1; id <= 3; id++) Merge(id);
-        foreach (Food f in Foods.Where(f => f.foodData.id < 4)) TextScreen.Drag(PathOf(f.node), "EducationAdapterNode/adaoterNode/mainNode/trashBtn");
+        foreach (Food f in Foods.Where(f => f.foodData.id < 4)) TextScreen.Drag(GameRun.PathOf(f.node), "EducationAdapterNode/adaoterNode/mainNode/trashBtn");
         var data = Node.mainData;
         data.costGold(data.getTotalGold - (data.getFoodCostByLogic(1) + data.getFoodCostByLogic(data.currentBuyId)) / 2);
         Until(() => Guide == 8, () => TextScreen.Tap(Table + "/quickBuyBtn"));
@@ -223,7 +210,7 @@ public class GuideTests
         var cell = ((ShopUI.ShopMainNode)GRoot.inst.GetTopWindow().contentPane).mainNode.list.GetChildren()
             .Cast<ShopUI.FoodCellNode>().Single(c => c.foodId == Guide8GuideStep2.targetFoodId);
         int dishes = Foods.Count;
-        Until(() => Guide == 0, () => TextScreen.Tap(PathOf(cell.buyBtn)));
+        Until(() => Guide == 0, () => TextScreen.Tap(GameRun.PathOf(cell.buyBtn)));
         GameRun.RunUntil(() => Foods.Count > dishes, 2);
         Assert.Equal(dishes + 1, Foods.Count);
         Assert.True(Saved(8));

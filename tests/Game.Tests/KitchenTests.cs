@@ -34,19 +34,6 @@ public class KitchenTests
 
     static object Option(string name) => System.Enum.Parse(typeof(EducationNode).Assembly.GetType("PopupNodeOption"), name);
 
-    static string PathOf(GObject o)
-    {
-        var parts = new List<string>();
-        for (; o != GRoot.inst; o = o.parent)
-        {
-            string key = Key(o);
-            parts.Insert(0, key + "[" + o.parent.GetChildren().TakeWhile(c => c != o).Count(c => Key(c) == key) + "]");
-        }
-        return string.Join("/", parts);
-    }
-
-    static string Key(GObject o) => string.IsNullOrEmpty(o.name) ? o.GetType().Name : o.name;
-
     static Food Buy()
     {
         var before = Foods;
@@ -58,7 +45,7 @@ public class KitchenTests
 
     static void Drag(Food food, GObject target)
     {
-        TextScreen.Drag(PathOf(food.node), PathOf(target));
+        TextScreen.Drag(GameRun.PathOf(food.node), GameRun.PathOf(target));
         GameRun.Wait(0.2f);
     }
 
@@ -134,7 +121,7 @@ public class KitchenTests
         Assert.Equal(FoodSource.Produce, food.foodData.source);
         Assert.Equal(1, food.foodStatus);
         GameRun.Wait(1.5f);
-        TextScreen.Tap(PathOf(food.node));
+        TextScreen.Tap(GameRun.PathOf(food.node));
         GameRun.RunUntil(() => food.foodStatus == 2, 3);
         Assert.Equal(2, food.foodData.status);
     });
@@ -185,7 +172,7 @@ public class KitchenTests
         Assert.Contains("\"1/2\"", TextScreen.Tree(Table + "/startNode/circleNode"));
         GameRun.RunUntil(() => Gold > gold, 8);
         Assert.True(Gold > gold);
-        TextScreen.Tap(PathOf(food.node));
+        TextScreen.Tap(GameRun.PathOf(food.node));
         GameRun.Wait(0.5f);
         Assert.Equal(2, food.foodStatus);
     });
@@ -198,7 +185,7 @@ public class KitchenTests
         GObject loop = ((TableNode)Units.table.node).checkCircleGraph;
         Drag(a, loop);
         Drag(b, loop);
-        TextScreen.Drag(PathOf(c.node), PathOf(loop));
+        TextScreen.Drag(GameRun.PathOf(c.node), GameRun.PathOf(loop));
         Assert.Contains("Not enough waitresses.", TextScreen.Tree("NoticeInformationNode"));
         Assert.Equal(2, c.foodStatus);
     });
