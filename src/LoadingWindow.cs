@@ -127,7 +127,7 @@ public class LoadingWindow : Window
 
     private void CloseAndDispose()
     {
-        root.HideWindowImmediately(this);
+        root.HideWindowImmediately(this, true);
     }
 }
 

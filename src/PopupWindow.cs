@@ -409,7 +409,7 @@ public class PopupWindow<T> : Window, IPopupWindow where T : GComponent
 
     protected virtual void CloseAndDispose()
     {
-        // Removes the window at once with no hide animation; the hide sequences also end here.
-        root.HideWindowImmediately(this);
+        // Removes and disposes the window at once with no hide animation; the hide sequences also end here.
+        root.HideWindowImmediately(this, true);
     }
 }

@@ -69,6 +69,24 @@ public class PurchaseTests
         });
     });
 
+    [Fact]
+    public void AClosedGemShopLeavesADeclinedPurchaseOneAlert() => GameRun.Isolated(() =>
+    {
+        GameRun.Start("purchase-closed");
+        GameRun.RunUntil(() => IAPManager.Instance.GetProducts() != null, 10);
+        double gems = Data.getTotalGem;
+        Tap(Main + "gemResourceNode/addBtn");
+        GameRun.Wait(1);
+        Tap("ShopProductWindow/ShopProductMainNode/closeButton");
+        GameRun.Wait(1);
+        Tap(Main + "gemResourceNode/addBtn");
+        GameRun.Wait(1);
+        Tap("ShopProductWindow/ShopProductMainNode/list/ShopProductNode/list/ShopProductCellNode[0]");
+        GameRun.Wait(2);
+        Assert.Single(TextScreen.Tree("").Split('\n'), line => line.StartsWith("  SimpleAlertWindow"));
+        Assert.Equal(gems, Data.getTotalGem);
+    });
+
     static void LeaveAndComeBack()
     {
         EngineLoop.SetFocus(false);
