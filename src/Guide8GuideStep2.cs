@@ -45,9 +45,9 @@ public class Guide8GuideStep2: NPCGuideStep
             }
         }
 
-        // Ends the guide when the target food is not listed or cannot be bought, instead of
-        // pointing at a dead button.
-        if (foodCellNode == null || foodCellNode.buyBtn.enabled == false)
+        // Ends the guide when the target food is not listed, cannot be bought or shows another
+        // page than gold, instead of pointing at a dead or hidden button.
+        if (foodCellNode == null || foodCellNode.buyBtn.enabled == false || foodCellNode.btnStatus.selectedPage != "gold")
         {
             StepEnd();
 

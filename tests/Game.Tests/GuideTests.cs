@@ -217,6 +217,24 @@ public class GuideTests
     });
 
     [Fact]
+    public void GuideEightEndsWhenTheCheapestDishShowsItsGemPageAndGuideNineFollows() => GameRun.Isolated(() =>
+    {
+        StartWith("guide8gem", 8, 9);
+        Node.mainData.addExp(150);
+        CloseWindows();
+        for (int id = 1; id <= 3; id++) Merge(id);
+        foreach (Food f in Foods.Where(f => f.foodData.id < 4)) TextScreen.Drag(GameRun.PathOf(f.node), "EducationAdapterNode/adaoterNode/mainNode/trashBtn");
+        var data = Node.mainData;
+        data.costGold(data.getTotalGold - (data.getFoodCostByLogic(1) + data.getFoodCostByLogic(data.currentBuyId)) / 2);
+        Assert.True(data.CheckShowGemBuy(1));
+        Until(() => Guide == 8, () => TextScreen.Tap(Table + "/quickBuyBtn"));
+        Until(() => Saved(8), () => TextScreen.Tap(Table + "/shopBtn"));
+        CloseWindows();
+        GameRun.RunUntil(() => Guide == 9, 15);
+        Assert.Equal(9, Guide);
+    });
+
+    [Fact]
     public void GuideNinePointsAtTheShopUntilTheFirstTouch() => GameRun.Isolated(() =>
     {
         StartWith("guide9", 9);
