@@ -7,8 +7,6 @@ public class FacebookFriendData
 
 public class FacebookRequestData
 {
-    public string Message;
-    public string[] To;
 }
 
 public static class GraphUtil

@@ -4,7 +4,7 @@ using GameHTTP;
 using UnityEngine;
 
 /// <summary>
-/// Facebook sign-in, friends, app requests and pictures. The last saved avatar URL is kept in the
+/// Facebook sign-in, friends and pictures. The last saved avatar URL is kept in the
 /// "facebook" DB table.
 /// </summary>
 public class FacebookManager : DataHandler<FacebookManager>
@@ -14,7 +14,6 @@ public class FacebookManager : DataHandler<FacebookManager>
 
     public Dictionary<string, FacebookFriendData> MyFriends { get; private set; }
     public event OnMyFriendsUpdate MyFriendsUpdateEvent;
-    public event OnFacebookAppRequestResult AppRequestResultEvent;
 
     public static bool IsLoggedIn
     {
@@ -64,12 +63,6 @@ public class FacebookManager : DataHandler<FacebookManager>
         });
     }
 
-    public void Logout()
-    {
-        FacebookSDK.LogOut();
-        MyFriends.Clear();
-    }
-
     /// <summary>
     /// Signs in with a fixed profile without the SDK.
     /// </summary>
@@ -102,17 +95,6 @@ public class FacebookManager : DataHandler<FacebookManager>
             if (MyFriendsUpdateEvent != null)
             {
                 MyFriendsUpdateEvent();
-            }
-        });
-    }
-
-    public void AppRequest(string message, string[] to)
-    {
-        FacebookSDK.AppRequest(message, to, ids =>
-        {
-            if (AppRequestResultEvent != null)
-            {
-                AppRequestResultEvent(new FacebookRequestData { Message = message, To = ids });
             }
         });
     }

@@ -81,9 +81,9 @@ public class InterstitialWindow : PopupWindow<InterstitialMainNode>
 
     protected override void DoHideAnimation()
     {
-        // Critic rewards are claimed with the ad flag kept from construction; Prop and LineUp
-        // windows carry no critic and claim nothing.
-        if (_config != null && !_isInsert){
+        // Critic rewards are claimed with the ad flag kept from construction; LineUp windows claim
+        // nothing.
+        if (_UIType != InterstitialType.LineUp && _config != null && !_isInsert){
             SingletonData<PopupManager>.Instance.NewGetGourmetId = _config.id;
             EducationNode.Instance.mainData.claimGourmetReward(_config, _byAds);
         }else if (_isInsert && _insertKeyCountList != null && _insertKeyCountList.Count > 0){

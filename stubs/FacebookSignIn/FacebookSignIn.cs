@@ -1,5 +1,5 @@
-// Stands in for the Facebook SDK's sign-in, Graph friends and app-request calls: login succeeds as a local
-// user with no friends; an app request returns the ids it was sent.
+// Stands in for the Facebook SDK's sign-in and Graph friends calls: login succeeds as a local user with no
+// friends.
 using System;
 using System.Collections.Generic;
 using StandIns;
@@ -31,20 +31,9 @@ namespace FacebookSignIn
             NextFrame.Run(() => done(User));
         }
 
-        public static void LogOut()
-        {
-            User = null;
-        }
-
         public static void GetFriends(Action<List<Dictionary<string, object>>> done)
         {
             NextFrame.Run(() => done(new List<Dictionary<string, object>>()));
-        }
-
-        public static void AppRequest(string message, string[] to, Action<string[]> done)
-        {
-            Console.WriteLine("[Facebook] app request to " + string.Join(",", to) + ": " + message);
-            NextFrame.Run(() => done(to));
         }
     }
 }

@@ -1,5 +1,8 @@
 // Stand-in for spine-unity (Spine.Unity): the skeleton asset read from a TextAsset, and the
-// SkeletonAnimation component whose AnimationState advances each frame on the engine clock.
+// SkeletonAnimation component whose AnimationState advances each frame on the engine clock. Like the
+// game's own copy of the runtime, SkeletonAnimation carries the FairyGUI graph that shows it (graph,
+// wrapper) and its MeshRenderer.
+using FairyGUI;
 using UnityEngine;
 
 namespace Spine.Unity
@@ -34,6 +37,9 @@ namespace Spine.Unity
     {
         public AnimationState state;
         public bool loop;
+        public GGraph graph;
+        public GoWrapper wrapper => graph.displayObject as GoWrapper;
+        public MeshRenderer meshRenderer => GetComponent<MeshRenderer>();
         public AnimationState AnimationState { get { Initialize(false); return state; } }
 
         public override void Initialize(bool overwrite)

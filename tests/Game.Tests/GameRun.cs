@@ -9,6 +9,10 @@ using System.Runtime.Loader;
 using FairyGUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine's state is static: tests that start the game must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
 /// Starts the game for a test: in this process through the host's scene list, or as the host program itself

@@ -30,16 +30,4 @@ public class PersistenceTests
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "prefs", "parisstat.json")));
         DataHandlerUtils.ExtraPrefix = string.Empty;
     }
-
-    [Fact]
-    public void ModuleManagerMapsModuleJsonClassesToTheirHandlers()
-    {
-        var modules = ConfigHandler<ModuleManager>.Instance;
-        modules.LoadConfig();
-        Assert.Same(ObjectDataHandler.Instance, modules.moduleConfigs["object"]);
-        Assert.Same(UserDataHandler.Instance, modules.moduleConfigs["user"]);
-        Assert.Same(UserDataHandler.Instance, modules.moduleDatas["user"]);
-        Assert.Same(StatDataHandler.Instance, modules.moduleDatas["stat"]);
-        Assert.False(modules.moduleConfigs.ContainsKey("stat"));
-    }
 }

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using FairyGUI;
 using UnityEngine;
 
@@ -11,8 +10,6 @@ namespace Spine.Unity
     /// </summary>
     public static class SkeletonAnimation_Init
     {
-        internal static readonly ConditionalWeakTable<SkeletonAnimation, GGraph> graphs = new ConditionalWeakTable<SkeletonAnimation, GGraph>();
-
         public static SkeletonAnimation getSkeletonAnimationGGraph(string name, float scale = 1, GGraph holder = null, bool loop = true)
         {
             SkeletonDataAsset asset = SkeletonDataAsset.CreateRuntimeInstance(Resources.Load<TextAsset>("Spine/" + name), scale);
@@ -27,7 +24,7 @@ namespace Spine.Unity
                 holder.NativeObjectDispose();
             }
             holder.SetNativeObject(new GoWrapper(sa.gameObject));
-            graphs.AddOrUpdate(sa, holder);
+            sa.graph = holder;
             return sa;
         }
     }
