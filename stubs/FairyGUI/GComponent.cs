@@ -30,7 +30,7 @@ namespace FairyGUI
                 return child;
             }
             child.parent?.RemoveChild(child);
-            _children.Insert(Math.Min(index, _children.Count), child);
+            _children.Insert(SortedIndex(child, index), child);
             child.parent = this;
             if (onStage) NotifyStage(child, "onAddedToStage");
             return child;
@@ -73,7 +73,19 @@ namespace FairyGUI
             int old = _children.IndexOf(child);
             if (old < 0) throw new ArgumentException("Not a child of this container");
             _children.RemoveAt(old);
-            _children.Insert(Math.Max(0, Math.Min(index, _children.Count)), child);
+            _children.Insert(SortedIndex(child, index), child);
+        }
+
+        // Children stay ordered by sortingOrder; among equal orders the index asked for holds.
+        int SortedIndex(GObject child, int index)
+        {
+            int lo = 0, hi = 0;
+            foreach (GObject c in _children)
+            {
+                if (c.sortingOrder < child.sortingOrder) lo++;
+                if (c.sortingOrder <= child.sortingOrder) hi++;
+            }
+            return Math.Max(lo, Math.Min(index, hi));
         }
 
         public GObject GetChild(string name) => _children.Find(c => c.name == name);

@@ -14,10 +14,15 @@ namespace FairyGUI
         public GComponent parent { get; internal set; }
         public DisplayObject displayObject { get; protected set; }
         public bool isDisposed { get; private set; }
-        public int sortingOrder { get; set; }
+        public int sortingOrder
+        {
+            get => _sortingOrder;
+            set { if (_sortingOrder == value) return; _sortingOrder = value; parent?.SetChildIndex(this, int.MaxValue); }
+        }
         public bool draggable { get; set; }
         public bool grayed { get; set; }
 
+        int _sortingOrder;
         float _x, _y, _width, _height, _pivotX, _pivotY, _rotation, _alpha = 1;
         Vector2 _scale = Vector2.one;
         bool _pivotAsAnchor, _visible = true, _touchable = true;

@@ -160,6 +160,7 @@ public class PurchaseTests
             NotificationCenter.Default.Register("BuyProductResult", owner, msg => granted.Add((ShopProductConfig)msg.UserInfo));
             double gems = Data.getTotalGem;
             Tap(Main + "gemResourceNode/addBtn");
+            Assert.Contains("+30%OFF", TextScreen.Tree("ShopProductWindow/ShopProductMainNode/list/ShopProductPackNode/buyBtn"));
             Tap("ShopProductWindow/ShopProductMainNode/list/ShopProductPackNode/buyBtn");
             GameRun.RunUntil(() => Shown("SimpleAlertWindow"), 10);
             GameRun.Wait(1);
@@ -197,6 +198,11 @@ public class PurchaseTests
             bank.status = PiggyBankStatus.Unlock;
             bank.gem = bank.config.maxGem;
             double gems = Data.getTotalGem;
+            // The button stays above windows opened after it (its sortingOrder), so a second handbook leaves it tappable.
+            Tap(Main + "handbookBtn");
+            GameRun.Wait(1);
+            Tap("CollectWindow/CollectMainNode/closeButton");
+            GameRun.Wait(1);
             Tap(Main + "handbookBtn");
             Tap("CollectGoldPigButton");
             Tap("PiggyBankWindow/GoldPigMainNode/mainNode/buyBtn");

@@ -155,7 +155,7 @@ public class SettingsTests
     {
         GameRun.Wait(0.5f);
         if (TextScreen.Tree("RateWindow").StartsWith("RateWindow")) return true;
-        if (GRoot.inst.GetChildAt(GRoot.inst.numChildren - 1) is Window top)
+        if (GRoot.inst.GetTopWindow() is Window top)
             Tap(top.GetType().Name + "/" + top.contentPane.GetType().Name + "/closeButton");
         return false;
     }
