@@ -1,6 +1,5 @@
 using EducationUI;
 using FairyGUI;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -17,30 +16,19 @@ public class DebugPanelTests
     static bool InKitchen(EducationNode before) => SceneManager.GetActiveScene().buildIndex == 2
         && EducationNode.Instance != null && EducationNode.Instance != before && EducationNode.Instance.status == GameStatus.Progress;
 
-    // Starts scene 0 like GameRun.Start, without waiting for the kitchen, and runs until done or the kitchen.
+    // Boots as GameRun.Start does, without waiting for the kitchen, and runs until done or the kitchen.
     static void StartUntil(string save, System.Func<bool> done)
     {
         var before = EducationNode.Instance;
-        EngineLoop.Reset();
-        EngineLoop.DataPath = save;
-        new Global();
-        GameHost.RegisterScenes();
-        SceneManager.LoadScene(0);
+        GameRun.Boot(save);
         GameRun.RunUntil(() => done() || InKitchen(before), 30);
-    }
-
-    static void Tap(string path)
-    {
-        string said = TextScreen.Tap(path);
-        Assert.True(said.StartsWith("tapped"), said + "\n" + TextScreen.Tree(""));
-        GameRun.Wait(0.5f);
     }
 
     static void TapRow(string title)
     {
         GList list = ((TestUI.TestNode)TextScreen.Find("TestWindow/TestNode")).list;
         for (int i = 0; i < list.numChildren; i++)
-            if (list.GetChildAt(i).text == title) { Tap("TestWindow/TestNode/list/TestCellNode[" + i + "]"); return; }
+            if (list.GetChildAt(i).text == title) { GameRun.Tap("TestWindow/TestNode/list/TestCellNode[" + i + "]"); return; }
         Assert.Fail("no row " + title);
     }
 
@@ -64,7 +52,7 @@ public class DebugPanelTests
             StartUntil(save, () => Shows("SimpleAlertWindow"));
             Assert.Contains("是否要跳过所有引导!", TextScreen.Tree(Prompt));
             var before = EducationNode.Instance;
-            Tap(Prompt + "confirmButton");
+            GameRun.Tap(Prompt + "confirmButton");
             GameRun.RunUntil(() => InKitchen(before), 30);
             Assert.True(InKitchen(before));
             string guides = System.IO.File.ReadAllText(System.IO.Path.Combine(save, "prefs", "guide.json"));
@@ -84,10 +72,8 @@ public class DebugPanelTests
         CommonConfig.supportTestTool = true;
         try
         {
-            var before = EducationNode.Instance;
-            GameRun.Start("debug-panel");
-            GameRun.RunUntil(() => InKitchen(before), 10);
-            Tap(Main + "testButton");
+            GameRun.StartInKitchen("debug-panel");
+            GameRun.Tap(Main + "testButton");
 
             double gold = Data.getTotalGold;
             TapRow("添加金币100000000");

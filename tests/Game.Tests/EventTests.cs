@@ -12,12 +12,6 @@ public class EventTests
     static EventData Paris => DataHandler<EventDataHandler>.Instance.getEventData("paris");
     static EducationData Data => EducationNode.Instance.mainData;
 
-    static void Start(string name)
-    {
-        GameRun.Start(name);
-        GameRun.RunUntil(() => EducationNode.Instance.status == GameStatus.Progress, 10);
-    }
-
     static bool Shows(string path) => !TextScreen.Tree(path).StartsWith("error");
 
     static void TapWhenShown(string path)
@@ -30,7 +24,7 @@ public class EventTests
     /// <summary>Reaching dish 4 unlocks Paris; the player closes the unlock popup and opens the map.</summary>
     static void OpenParisOnTheMap(string name)
     {
-        Start(name);
+        GameRun.StartInKitchen(name);
         DataHandler<UnlockSystemDataHandler>.Instance.checkUnlockSystemByFoodId(4);
         TapWhenShown("EventUnlockWindow/EventUnlockMainNode/closeButton");
         TapWhenShown(WorldMap);
@@ -52,7 +46,7 @@ public class EventTests
     [Fact]
     public void TheWorldMapShowsTheLockWindowUntilACityUnlocksThenTheCityPopup() => GameRun.Isolated(() =>
     {
-        Start("events-map");
+        GameRun.StartInKitchen("events-map");
         TapWhenShown(WorldMap);
         Assert.Contains("FoodUnlockNode2", TextScreen.Tree("EventLockWindow"));
         TapWhenShown("EventLockWindow/EventLockMainNode/closeButton");
@@ -176,7 +170,7 @@ public class EventTests
     [Fact]
     public void ReachingTheUnlockDishOpensEventUnlockWindow() => GameRun.Isolated(() =>
     {
-        Start("events-unlock");
+        GameRun.StartInKitchen("events-unlock");
         DataHandler<UnlockSystemDataHandler>.Instance.checkUnlockSystemByFoodId(4);
         GameRun.RunUntil(() => Shows("EventUnlockWindow"), 5);
         Assert.Contains("\"Paris unlock\"", TextScreen.Tree("EventUnlockWindow"));

@@ -8,18 +8,7 @@ public class ExtrasTests
 
     static EducationData Data => EducationNode.Instance.mainData;
 
-    static void Tap(string path)
-    {
-        string said = TextScreen.Tap(path);
-        Assert.True(said.StartsWith("tapped"), said + "\n" + TextScreen.Tree(""));
-        GameRun.Wait(1f);
-    }
-
-    static void StartInKitchen(string name)
-    {
-        GameRun.Start(name);
-        GameRun.RunUntil(() => EducationNode.Instance.status == GameStatus.Progress, 10);
-    }
+    static void Tap(string path) => GameRun.Tap(path, 1f);
 
     static void ReachLevel2()
     {
@@ -40,7 +29,7 @@ public class ExtrasTests
     [Fact]
     public void HandbookPaysEachReachedDishOnceAndFillsThePiggyBank() => GameRun.Isolated(() =>
     {
-        StartInKitchen("extras-handbook");
+        GameRun.StartInKitchen("extras-handbook");
         Data.piggyBankData.status = PiggyBankStatus.Unlock;
         // Dish 2 reached (as a merge does in play); the piggy bank unlocked (level 3).
         Data.currentEventData.historyFoodId = 2;
@@ -58,7 +47,7 @@ public class ExtrasTests
     [Fact]
     public void ANewspaperOnAPlatePaysItsRewardOnceWhenClosed() => GameRun.Isolated(() =>
     {
-        StartInKitchen("extras-newspaper");
+        GameRun.StartInKitchen("extras-newspaper");
         EducationNode.Instance.unitMgr.createFoodByReward(3, 4, true);
         EducationNode.Instance.unitMgr.createFoodByReward(3, 4, true);
         GameRun.Wait(2);
@@ -84,7 +73,7 @@ public class ExtrasTests
     [Fact]
     public void AVisitorGivesGoldPlatesThroughTheInterstitialAndLeaves() => GameRun.Isolated(() =>
     {
-        StartInKitchen("extras-gourmet");
+        GameRun.StartInKitchen("extras-gourmet");
         // The visitor system unlocks at level 2 and the first visitor comes at once.
         ReachLevel2();
         string board = Main + "tableNode/cuttingBoardNode/";
@@ -102,7 +91,7 @@ public class ExtrasTests
     [Fact]
     public void SpeedUpBuysWaiterTimeWithGemsOrAnAdUpToItsCap() => GameRun.Isolated(() =>
     {
-        StartInKitchen("extras-speedup");
+        GameRun.StartInKitchen("extras-speedup");
         double gem = Data.getTotalGem;
         Tap(Main + "tableNode/speedBtn");
         Tap("PropWindow/PropMainNode/mainNode/gemBtn");
@@ -124,7 +113,7 @@ public class ExtrasTests
     [Fact]
     public void TimeWarpSellsInstantGoldAndCashesStoredPropsOnce() => GameRun.Isolated(() =>
     {
-        StartInKitchen("extras-timeprop");
+        GameRun.StartInKitchen("extras-timeprop");
         ReachLevel2();
         EducationNode.Instance.unitMgr.createFoodByReward(2, 4, true);
         Tap(RightButton("timeProp"));
@@ -150,7 +139,7 @@ public class ExtrasTests
     [Fact]
     public void TurntableSpinsWithGemsOrAnAdAndPaysThroughResourceGet() => GameRun.Isolated(() =>
     {
-        StartInKitchen("extras-turntable");
+        GameRun.StartInKitchen("extras-turntable");
         Data.addExp(350);
         GameRun.Wait(3);
         while (TextScreen.Tree("LevelUpWindow").StartsWith("LevelUpWindow")) Tap("LevelUpWindow/LevelUpMainNode/closeButton");

@@ -25,8 +25,15 @@ public static class GameRun
     /// <summary>Starts scene 0 with an empty save and runs frames until the main scene's EducationNode runs.</summary>
     public static void Start(string name, string save = null)
     {
+        Boot(save ?? NewSave(name));
+        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 2 && EducationUI.EducationNode.Instance != null, 60);
+    }
+
+    /// <summary>Starts scene 0 on the save folder, as a new process does, without running a frame.</summary>
+    public static void Boot(string save)
+    {
         EngineLoop.Reset();
-        EngineLoop.DataPath = save ?? NewSave(name);
+        EngineLoop.DataPath = save;
         // A new process has no Global until the Loading scene asks for it; the constructor replaces the one a
         // test before left behind, once the Loading scene's objects stand.
         UnityEngine.Events.UnityAction<Scene, LoadSceneMode> renew = null;
@@ -34,7 +41,23 @@ public static class GameRun
         SceneManager.sceneLoaded += renew;
         GameHost.RegisterScenes();
         SceneManager.LoadScene(0);
-        RunUntil(() => SceneManager.GetActiveScene().buildIndex == 2 && EducationUI.EducationNode.Instance != null, 60);
+    }
+
+    /// <summary>Starts as Start does, then runs frames until the new kitchen is in play.</summary>
+    public static void StartInKitchen(string name, string save = null)
+    {
+        // The kitchen of a start before stays in EducationNode.Instance until the new one wakes.
+        var before = EducationUI.EducationNode.Instance;
+        Start(name, save);
+        RunUntil(() => EducationUI.EducationNode.Instance != before && EducationUI.EducationNode.Instance.status == GameStatus.Progress, 10);
+    }
+
+    /// <summary>Taps path as the host does, fails with the screen when the tap is refused, then lets wait seconds pass.</summary>
+    public static void Tap(string path, float wait = 0.5f)
+    {
+        string said = TextScreen.Tap(path);
+        Assert.True(said.StartsWith("tapped"), said + "\n" + TextScreen.Tree(""));
+        Wait(wait);
     }
 
     public static void RunUntil(Func<bool> done, float seconds)

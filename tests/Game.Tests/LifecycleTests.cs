@@ -15,12 +15,6 @@ public class LifecycleTests
 
     static EducationData Data => EducationNode.Instance.mainData;
 
-    static void StartInKitchen(string name, string save = null)
-    {
-        GameRun.Start(name, save);
-        GameRun.RunUntil(() => EducationNode.Instance.status == GameStatus.Progress, 10);
-    }
-
     static bool Shows(string path) => TextScreen.Tree(path).StartsWith(path.Substring(path.LastIndexOf('/') + 1));
 
     // The game reads the time from NTPManger; a server time at a whole second holds that second for the next moment.
@@ -31,9 +25,8 @@ public class LifecycleTests
     [Fact]
     public void RewardedAdPaysOnlyOnATrueResultAndATimeOutShowsTheNotice() => GameRun.Isolated(() =>
     {
-        StartInKitchen("lifecycle-ads");
-        Assert.StartsWith("tapped", TextScreen.Tap(Main + "tableNode/speedBtn"));
-        GameRun.Wait(0.5f);
+        GameRun.StartInKitchen("lifecycle-ads");
+        GameRun.Tap(Main + "tableNode/speedBtn");
         float delay = Data.speedupDelay;
         NotificationCenter.Default.Post("PlayRewardAdResult", null, false);
         Assert.Equal(delay, Data.speedupDelay);
@@ -51,7 +44,7 @@ public class LifecycleTests
     {
         Manager.Instance.Initialize(true);
         Manager.Instance.ScheduleNotification(60, "old", "old", 99);
-        StartInKitchen("lifecycle-reminders");
+        GameRun.StartInKitchen("lifecycle-reminders");
         var scheduled = Manager.Instance.Scheduled;
         Assert.False(scheduled.ContainsKey(99));
         GameRun.RunUntil(() => scheduled.ContainsKey(UTNotificationId.Turntable), 3);
@@ -78,7 +71,7 @@ public class LifecycleTests
     public void BackKeyClosesTheTopPopupThenAsksAndOkSavesAndQuits() => GameRun.Isolated(() =>
     {
         string save = GameRun.NewSave("lifecycle-back");
-        StartInKitchen("lifecycle-back", save);
+        GameRun.StartInKitchen("lifecycle-back", save);
         TextScreen.Tap(Main + "tableNode/speedBtn");
         GameRun.Wait(0.5f);
         Assert.True(Shows("PropWindow"));
@@ -99,7 +92,7 @@ public class LifecycleTests
     [Fact]
     public void APauseOf3600SecondsReloadsTheLoadingSceneAndAShorterOneDoesNot() => GameRun.Isolated(() =>
     {
-        StartInKitchen("lifecycle-pause");
+        GameRun.StartInKitchen("lifecycle-pause");
         var loaded = new List<int>();
         UnityEngine.Events.UnityAction<Scene, LoadSceneMode> onLoaded = (scene, mode) => loaded.Add(scene.buildIndex);
         SceneManager.sceneLoaded += onLoaded;

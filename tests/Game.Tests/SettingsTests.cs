@@ -12,20 +12,6 @@ public class SettingsTests
 
     static EducationData Data => EducationNode.Instance.mainData;
 
-    static void StartInKitchen(string name, string save = null)
-    {
-        // The kitchen of a test before stays in EducationNode.Instance until the new one wakes.
-        var before = EducationNode.Instance;
-        GameRun.Start(name, save);
-        GameRun.RunUntil(() => EducationNode.Instance != before && EducationNode.Instance.status == GameStatus.Progress, 10);
-    }
-
-    static void Tap(string path)
-    {
-        string said = TextScreen.Tap(path);
-        Assert.True(said.StartsWith("tapped"), said + "\n" + TextScreen.Tree(""));
-        GameRun.Wait(0.5f);
-    }
 
     // What the program prints while tapping path (the device stand-ins print shares, pages and mails).
     static string Printed(string path)
@@ -33,7 +19,7 @@ public class SettingsTests
         var old = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
-        try { Tap(path); } finally { Console.SetOut(old); }
+        try { GameRun.Tap(path); } finally { Console.SetOut(old); }
         return output.ToString();
     }
 
@@ -41,16 +27,16 @@ public class SettingsTests
 
     static void Rename(string name)
     {
-        Tap(Setting + "userNameNode");
+        GameRun.Tap(Setting + "userNameNode");
         Assert.StartsWith("typed", TextScreen.Type(name));
     }
 
     [Fact]
     public void FacebookLoginBindsTheAccountInviteSharesAndLikePaysOnce() => GameRun.Isolated(() =>
     {
-        StartInKitchen("settings-facebook");
-        Tap(Main + "gastronomeList/GastronomeSmallNode");
-        Tap(Facebook + "loginBtn");
+        GameRun.StartInKitchen("settings-facebook");
+        GameRun.Tap(Main + "gastronomeList/GastronomeSmallNode");
+        GameRun.Tap(Facebook + "loginBtn");
         Assert.True(DataHandler<UserBaseDataHandler>.Instance.CheckFacebookBindSocial());
         Assert.Equal(0.1f, DataHandler<FacebookAdditionDataHandler>.Instance.Addition, 3);
         Assert.Contains("[loginStatus=1]", TextScreen.Tree(Facebook));
@@ -68,32 +54,32 @@ public class SettingsTests
     [Fact]
     public void TheShopsSocialRowConnectsAndInvitesAndOpensTheInvitationWindow() => GameRun.Isolated(() =>
     {
-        StartInKitchen("settings-shop-social");
-        Tap(Main + "tableNode/shopBtn");
-        Tap("ShopWindow/ShopMainNode/mainNode/epocureTapBtn");
+        GameRun.StartInKitchen("settings-shop-social");
+        GameRun.Tap(Main + "tableNode/shopBtn");
+        GameRun.Tap("ShopWindow/ShopMainNode/mainNode/epocureTapBtn");
         string cell = "ShopWindow/ShopMainNode/mainNode/list/ChefCellNode[" + Data.chefDataList.Length + "]/";
-        Tap(cell + "hireBtn");
+        GameRun.Tap(cell + "hireBtn");
         Assert.True(DataHandler<UserBaseDataHandler>.Instance.CheckFacebookBindSocial());
         Assert.Contains("[Share] title: Invite Friend", Printed(cell + "hireBtn"));
-        Tap(cell + "iconNode");
+        GameRun.Tap(cell + "iconNode");
         Assert.Contains("[Share] title: Invite Friend", Printed("FacebookInvitationWindow/FacebookInvitationMainNode/mainNode/btn"));
     });
 
     [Fact]
     public void ChangingTheLanguageReloadsTheKitchenInItWhereWeChatIsNotInstalled() => GameRun.Isolated(() =>
     {
-        StartInKitchen("settings-language");
-        Tap(Main + "settingBtn");
-        Tap(Setting + "languageBtn");
+        GameRun.StartInKitchen("settings-language");
+        GameRun.Tap(Main + "settingBtn");
+        GameRun.Tap(Setting + "languageBtn");
         var before = EducationNode.Instance;
-        Tap("LanguageComboBoxNodePopup/list/zh");
+        GameRun.Tap("LanguageComboBoxNodePopup/list/zh");
         GameRun.RunUntil(() => EducationNode.Instance != null && EducationNode.Instance != before && EducationNode.Instance.status == GameStatus.Progress, 10);
         Assert.Equal("zh", Common.GetCurrentLanguage());
         Assert.Equal("\u597d\u53cb", Common.LocalizedStringForKey("Friends"));
         // No WeChat on the device: the social cell is gone and a login is refused.
         Assert.Equal(0, EducationNode.Instance.gastronomeList.numItems);
         Assert.False(GameSDK.ChannelManager.Instance.Login(GSLoginType.UserInitativeLogin));
-        Tap(Main + "settingBtn");
+        GameRun.Tap(Main + "settingBtn");
         Assert.Contains("languageBtn (LanguageComboBoxNode) \"\u4e2d\u6587\"", TextScreen.Tree(Setting));
     });
 
@@ -101,15 +87,15 @@ public class SettingsTests
     public void MusicAndSoundSwitchesStaySwitchedAfterARestart() => GameRun.Isolated(() =>
     {
         string save = GameRun.NewSave("settings-sound");
-        StartInKitchen("settings-sound", save);
-        Tap(Main + "settingBtn");
-        Tap(Setting + "musicBtn");
-        Tap(Setting + "soundBtn");
+        GameRun.StartInKitchen("settings-sound", save);
+        GameRun.Tap(Main + "settingBtn");
+        GameRun.Tap(Setting + "musicBtn");
+        GameRun.Tap(Setting + "soundBtn");
         Assert.False(SoundManager.getMusicSwitchSetting());
         Assert.False(SoundManager.getSFXSwitchSetting());
 
-        StartInKitchen("settings-sound", save);
-        Tap(Main + "settingBtn");
+        GameRun.StartInKitchen("settings-sound", save);
+        GameRun.Tap(Main + "settingBtn");
         Assert.Contains("musicBtn (MusicComboBoxButton) [button=up]", TextScreen.Tree(Setting));
         Assert.Contains("soundBtn (SoundComboBoxButton) [button=up]", TextScreen.Tree(Setting));
         Assert.False(SoundManager.getMusicSwitchSetting());
@@ -118,11 +104,11 @@ public class SettingsTests
     [Fact]
     public void RenamingSavesAValidNameAndShowsItOnTheBoard() => GameRun.Isolated(() =>
     {
-        StartInKitchen("settings-rename");
-        Tap(Main + "settingBtn");
+        GameRun.StartInKitchen("settings-rename");
+        GameRun.Tap(Main + "settingBtn");
         Rename("Bistro 7");
         Assert.Equal("Bistro 7", RestaurantName);
-        Tap("SettingWindow/SettingMainNode/closeButton");
+        GameRun.Tap("SettingWindow/SettingMainNode/closeButton");
         Assert.Contains("userLabel (GTextField) \"Bistro 7\"", TextScreen.Tree(Main + "userLevelPlateNode"));
     });
 
@@ -132,8 +118,8 @@ public class SettingsTests
     [InlineData("\u4e03\u4e2a\u4e09\u5b57\u8282\u7684\u5b57")]
     public void ARefusedNameKeepsTheOldOne(string name) => GameRun.Isolated((Action<string>)(refused =>
     {
-        StartInKitchen("settings-badname");
-        Tap(Main + "settingBtn");
+        GameRun.StartInKitchen("settings-badname");
+        GameRun.Tap(Main + "settingBtn");
         Rename("Bistro 7");
         Rename(refused);
         Assert.Equal("Bistro 7", RestaurantName);
@@ -143,8 +129,8 @@ public class SettingsTests
     [Fact]
     public void SupportOpensAFeedbackMail() => GameRun.Isolated(() =>
     {
-        StartInKitchen("settings-support");
-        Tap(Main + "settingBtn");
+        GameRun.StartInKitchen("settings-support");
+        GameRun.Tap(Main + "settingBtn");
         string mail = Printed(Setting + "supportBtn");
         Assert.Contains("startActivity android.intent.action.SENDTO mailto:", mail);
         Assert.Contains("feedback", mail);
@@ -156,16 +142,16 @@ public class SettingsTests
         GameRun.Wait(0.5f);
         if (TextScreen.Tree("RateWindow").StartsWith("RateWindow")) return true;
         if (GRoot.inst.GetTopWindow() is Window top)
-            Tap(top.GetType().Name + "/" + top.contentPane.GetType().Name + "/closeButton");
+            GameRun.Tap(top.GetType().Name + "/" + top.contentPane.GetType().Name + "/closeButton");
         return false;
     }
 
     static void ReachDish8AndRate(int stars)
     {
-        StartInKitchen("settings-rate");
+        GameRun.StartInKitchen("settings-rate");
         Assert.True(EducationNode.Instance.unitMgr.createFoodByOperate(8, FoodSource.Compound));
         for (int i = 0; i < 5 && !RateShown(); i++) { }
-        Tap("RateWindow/RateMainNode/mainNode/star" + stars);
+        GameRun.Tap("RateWindow/RateMainNode/mainNode/star" + stars);
     }
 
     [Fact]
@@ -182,7 +168,7 @@ public class SettingsTests
     public void RatingTwoStarsOpensTheFeedbackMail() => GameRun.Isolated(() =>
     {
         ReachDish8AndRate(2);
-        Tap("RateWindow/RateMainNode/mainNode/rateBtn");
+        GameRun.Tap("RateWindow/RateMainNode/mainNode/rateBtn");
         Assert.Contains("mailto:", Printed("SimpleAlertWindow/AlertNode/contentNode/confirmButton"));
     });
 }

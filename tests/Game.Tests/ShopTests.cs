@@ -12,10 +12,8 @@ public class ShopTests
 
     static void OpenShop(bool chefTab)
     {
-        GameRun.Start("shop");
-        GameRun.RunUntil(() => EducationNode.Instance.status == GameStatus.Progress, 10);
-        Assert.StartsWith("tapped", TextScreen.Tap(Main + "tableNode/shopBtn"));
-        GameRun.Wait(0.5f);
+        GameRun.StartInKitchen("shop");
+        GameRun.Tap(Main + "tableNode/shopBtn");
         if (chefTab) TextScreen.Tap("ShopWindow/ShopMainNode/mainNode/epocureTapBtn");
     }
 
@@ -68,8 +66,7 @@ public class ShopTests
         GameRun.Wait(0.5f);
         Assert.StartsWith("tapped", TextScreen.Tap("GastronomeWindow/GastronomeMainNode/closeButton"));
         GameRun.RunUntil(() => GRoot.inst.GetTopWindow() == null, 3);
-        Assert.StartsWith("tapped", TextScreen.Tap(Main + "gastronomeList/GastronomeSmallNode[1]"));
-        GameRun.Wait(0.5f);
+        GameRun.Tap(Main + "gastronomeList/GastronomeSmallNode[1]");
         Assert.Contains("Cooks a free dish", TextScreen.Tree("GastronomeWindow"));
     });
 
