@@ -53,10 +53,11 @@ public class GuideTests
         Assert.True(done());
     }
 
-    // Two dishes of this id, their lids opened, merged on a plate; the merge window closed.
+    // Two dishes of this id, their lids opened, merged on a plate; the merge window closed. A dish of this id the
+    // board already has is one of the two, so a dish made meanwhile still finds a free plate.
     static void Merge(int id)
     {
-        for (int i = 0; i < 2; i++) Node.unitMgr.createFoodById(id, 2, Node.unitMgr.getUnusedPlate());
+        for (int i = Foods.Count(f => f.foodData.id == id); i < 2; i++) Node.unitMgr.createFoodById(id, 2, Node.unitMgr.getUnusedPlate());
         var pair = Foods.Where(f => f.foodData.id == id).ToList();
         foreach (Food f in pair) Until(() => f.foodStatus == FoodStatus.Stay, () => TextScreen.Tap(GameRun.PathOf(f.node)));
         TextScreen.Drag(GameRun.PathOf(pair[1].node), GameRun.PathOf(pair[0].node));
