@@ -1,5 +1,6 @@
 // Stands in for Unity IAP (UnityEngine.Purchasing) and the store behind it: it offers the products it is given,
-// answers every purchase unpaid unless a test sets PurchasesPaid, and a restore finds nothing.
+// answers every purchase unpaid unless a test sets PurchasesPaid, and a restore finds nothing. Like a store, it has its own
+// price list (in US dollars, as a seller sets it in the store's console) and shows those prices on the products it offers.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -129,6 +130,11 @@ namespace UnityEngine.Purchasing
         public static bool PurchasesPaid;
         internal static readonly HashSet<string> IssuedReceipts = new HashSet<string>();
         const int SubscriptionDays = 7;
+        static readonly Dictionary<string, decimal> PricesUsd = new Dictionary<string, decimal>
+        {
+            { "cooking.vip", 4.99m }, { "cooking.removeads", 2.99m }, { "cooking.gem1", 0.99m },
+            { "cooking.gem2", 4.99m }, { "cooking.giftpack1", 1.99m }, { "cooking.piggybank", 1.99m },
+        };
 
         readonly IStoreListener _listener;
         readonly List<Product> _pending = new List<Product>();
@@ -138,6 +144,13 @@ namespace UnityEngine.Purchasing
         {
             _listener = listener;
             products = new ProductCollection { all = all };
+            foreach (var product in all)
+                if (PricesUsd.TryGetValue(product.definition.storeSpecificId, out var price))
+                {
+                    product.metadata.localizedPrice = price;
+                    product.metadata.localizedPriceString = "$" + price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+                    product.metadata.isoCurrencyCode = "USD";
+                }
         }
 
         public void InitiatePurchase(Product product)

@@ -81,6 +81,7 @@ public class PurchaseTests
         GameRun.Wait(1);
         Tap(Main + "gemResourceNode/addBtn");
         GameRun.Wait(1);
+        Assert.Contains("priceLabel (GTextField) \"$0.99\"", TextScreen.Tree("ShopProductWindow/ShopProductMainNode/list/ShopProductNode/list/ShopProductCellNode[0]"));
         Tap("ShopProductWindow/ShopProductMainNode/list/ShopProductNode/list/ShopProductCellNode[0]");
         GameRun.Wait(2);
         Assert.Single(TextScreen.Tree("").Split('\n'), line => line.StartsWith("  SimpleAlertWindow"));
