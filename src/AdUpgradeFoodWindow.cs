@@ -90,11 +90,13 @@ public class AdUpgradeFoodWindow : PopupWindow<AdUpgradeFoodUI.AdUpgradeFoodMain
 						EducationUI.EducationNode.Instance.shopProductEvent ();
 						return;
 				}
-				// Gems are deducted before the upgrade call, and the error code returned
-				// afterwards does not refund them.
-				EducationUI.EducationNode.Instance.mainData.costGem (DataHandler<AdsDataHandler>.Instance.UpgradeCostKeyCount.Count);
+				// Gems are deducted only after the upgrade call succeeds.
 				ServerErrorCode error = EducationUI.EducationNode.Instance.UpgradeBuyFood (_buyFoodId, _upgradeId);
 				EducationUI.EducationNode.Instance.showNoticeInformationNodeByErrorCode (error);
+				if (error != default(ServerErrorCode)) {
+						return;
+				}
+				EducationUI.EducationNode.Instance.mainData.costGem (DataHandler<AdsDataHandler>.Instance.UpgradeCostKeyCount.Count);
 						// Switching to status 1 stops the close button from also buying the
 						// original dish.
 						_mainNode.status.selectedIndex = 1;
@@ -115,7 +117,7 @@ public class AdUpgradeFoodWindow : PopupWindow<AdUpgradeFoodUI.AdUpgradeFoodMain
 					ServerErrorCode error = EducationUI.EducationNode.Instance.UpgradeBuyFood (_buyFoodId, _upgradeId);
 						EducationUI.EducationNode.Instance.showNoticeInformationNodeByErrorCode (error);
 						RewardAdsManager.TrackingAds (EducationUI.EducationNode.Instance.mainData.currentEventData.id, "upgrade_dish_after_buy");
-						_mainNode.status.selectedIndex = 1;
+						_mainNode.status.selectedIndex = error == default(ServerErrorCode) ? 1 : 0;
 				} else {
 					//没有观看视频
 					_mainNode.status.selectedIndex = 0;

@@ -39,6 +39,22 @@ public class ShopTests
     });
 
     [Fact]
+    public void AGemUpgradeThatFindsThePlatesFullKeepsTheGems() => GameRun.Isolated(() =>
+    {
+        OpenShop(false);
+        DataHandler<UnlockSystemDataHandler>.Instance.checkUnlockSystemByLevel(3);
+        // The first dish bought sets the upgrades on offer; the second buy offers one.
+        GameRun.Tap(List + "FoodCellNode[0]/buyBtn");
+        GameRun.Tap(List + "FoodCellNode[0]/buyBtn");
+        while (!EducationNode.Instance.unitMgr.getPlateFull()) EducationNode.Instance.adBuyFood(1);
+        Data.addGem(100);
+        double gems = Data.getTotalGem;
+        GameRun.Tap("AdUpgradeFoodWindow/AdUpgradeFoodMainNode/gemBtn");
+        Assert.Equal(gems, Data.getTotalGem);
+        Assert.Contains("AdUpgradeFoodMainNode [status=0]", TextScreen.Tree("AdUpgradeFoodWindow"));
+    });
+
+    [Fact]
     public void HiringAChefWithGemsSelectsItAndAppliesItsSkills() => GameRun.Isolated(() =>
     {
         OpenShop(true);
