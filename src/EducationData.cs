@@ -812,6 +812,7 @@ public class EducationData
                     {
                         unlockFriendChefData(chefData, item.Id);
                         DataHandler<FacebookManager>.Instance.GetFriendPicture(item);
+                        break;
                     }
                 }
             }
