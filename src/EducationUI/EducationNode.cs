@@ -193,7 +193,7 @@ namespace EducationUI
 				{
 						UserLevelNode obj = userLevelNode;
 						Vector2 v = obj.xy + obj.size * 0.5f;
-						v = this.userLevelNode.TransformPoint (v, GRoot.inst);
+						v = obj.parent.TransformPoint (v, GRoot.inst);
 						SkeletonAnimation node = SkeletonAnimation_Init.getSkeletonAnimationGGraph ("eft_ui_417", 2.0f);
 						GRoot.inst.AddChild (node.graph);
 						Common.ChangeGraphicsLayer (obj.displayObject, "21");
