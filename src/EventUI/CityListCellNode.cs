@@ -31,18 +31,16 @@ public class CityListCellNode : GComponent {
 	}
 	
 	public void reloadView(EventData eventData){
+		// Handlers are removed from the previously shown EventData, so a cell recycled by the list
+		// is no longer called back by a city it no longer shows.
+		RemoveEventHandlers();
 		this.eventData = eventData;
 		iconBtn.eventData = this.eventData;
-		// Handlers are removed before reloadView adds them again, so a cell recycled by the list
-		// does not stack duplicate subscriptions to the same EventData.
-		this.eventData.onEventUnlockUpdateEvent -= onEventUnlockUpdateEvent;
-		this.eventData.onEventUnlockOverEvent -= onEventUnlockOverEvent;
-		this.eventData.onEventRefreshUpdateEvent -= onEventRefreshUpdateEvent;
-		this.eventData.onEventRefreshOverEvent -= onEventRefreshOverEvent;
 		reloadView();
 	}
 
 	private void reloadView(){
+		RemoveEventHandlers();
 		iconBtn.text = eventData.uiData.name;
 		iconBtn.icon = eventData.uiData.objectConfig.FullUrl;
 		iconBtn.shadowIcon.url = eventData.uiData.shadowUrl;
@@ -66,6 +64,15 @@ public class CityListCellNode : GComponent {
 		}
 		// The button mirrors the cell's page, so both controllers need pages with the same names.
 		iconBtn.status.selectedPage = status.selectedPage;
+	}
+
+	private void RemoveEventHandlers(){
+		if(eventData != null){
+			eventData.onEventUnlockUpdateEvent -= onEventUnlockUpdateEvent;
+			eventData.onEventUnlockOverEvent -= onEventUnlockOverEvent;
+			eventData.onEventRefreshUpdateEvent -= onEventRefreshUpdateEvent;
+			eventData.onEventRefreshOverEvent -= onEventRefreshOverEvent;
+		}
 	}
 
 	private void onEventUnlockUpdateEvent(){
