@@ -36,11 +36,13 @@ public class CityNode : GButton {
 	}
 
 	public void reloadView(EventData eventData){
+		RemoveEventHandlers();
 		this.eventData = eventData;
 		reloadView();
 	}
 
 	private void reloadView(){
+		RemoveEventHandlers();
 		this.text = eventData.uiData.name;
 		this.icon = eventData.uiData.objectConfig.FullShowUrl;
 		shadowIcon.url = eventData.uiData.shadowUrl;
@@ -73,6 +75,15 @@ public class CityNode : GButton {
 
 	private void ResetTouchable(object param = null){
 		this.touchable = true;
+	}
+
+	private void RemoveEventHandlers(){
+		if(eventData != null){
+			eventData.onEventUnlockUpdateEvent -= onEventUnlockUpdateEvent;
+			eventData.onEventUnlockOverEvent -= onEventUnlockOverEvent;
+			eventData.onEventRefreshUpdateEvent -= onEventRefreshUpdateEvent;
+			eventData.onEventRefreshOverEvent -= onEventRefreshOverEvent;
+		}
 	}
 
 	private void onEventUnlockUpdateEvent(){
