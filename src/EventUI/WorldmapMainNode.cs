@@ -106,8 +106,11 @@ public class WorldmapMainNode : GComponent {
 
     public void runEventMoveAction(EventData eventData, GTweenCallback callback){
         int i = _list.FindIndex(x => x.eventData == eventData);
-        // An event with no marker does nothing, and the callback is not invoked.
+        // An event with no marker does not move the map; the callback is still invoked.
         if(IntConvert.isNotFound(i)){
+            if(callback != null){
+                callback();
+            }
             return ;
         }
         CityNode node = _list[i];
