@@ -9,7 +9,7 @@ public class FoodSource
 {
     /// <summary>
     /// Values of 1000 and above form ranges, such as 1000–1999 or 2000–2999. Chef10, Chef11 and
-    /// Chef101–106 share values with ChefUpgrade entries.
+    /// Chef101–106 lie within the Chef range.
     /// </summary>
     public const int None = 0;
     public const int Compound = 1;
@@ -37,16 +37,16 @@ public class FoodSource
         public const int Chef7 = 1007;
         public const int Chef8 = 1008;
         public const int Chef9 = 1009;
-        public const int Chef10 = 2010;
-        public const int Chef11 = 2011;
+        public const int Chef10 = 1010;
+        public const int Chef11 = 1011;
 
         //小朋友 VIP 会员
-        public const int Chef101 = 2101;
-        public const int Chef102 = 2102;
-        public const int Chef103 = 2103;
-        public const int Chef104 = 2104;
-        public const int Chef105 = 2105;
-        public const int Chef106 = 2106;
+        public const int Chef101 = 1101;
+        public const int Chef102 = 1102;
+        public const int Chef103 = 1103;
+        public const int Chef104 = 1104;
+        public const int Chef105 = 1105;
+        public const int Chef106 = 1106;
 
         public const int ChefMax = 1999;
     
