@@ -14,7 +14,7 @@ public class Guide3GuideStep4: NPCGuideStep
         EducationUI.EducationNode educationNode = EducationUI.EducationNode.Instance;
         Unit[] _unitFoodArry = educationNode.unitMgr.foods;
         // Same choice as in guide 2: the highest-id food that is serving. With no serving food,
-        // food is null and food.node throws.
+        // food is null and no food gestures are set.
         int foodId = 0;
 
         Food food = null;
@@ -28,8 +28,11 @@ public class Guide3GuideStep4: NPCGuideStep
             }
         }
 
-        FairyGUI.GComponent foodCom = food.node;
-        SetGestures(foodCom, foodCom, foodCom);
+        if (food != null)
+        {
+            FairyGUI.GComponent foodCom = food.node;
+            SetGestures(foodCom, foodCom, foodCom);
+        }
 
         SetGesturesMoveAnimation(educationNode.tableNode.startNode);
 
