@@ -79,6 +79,8 @@ namespace NewspaperUI
             DataHandler<UserBaseDataHandler>.Instance.SocialLoginEndEvent -= ReloadAvatarData;
 
             GameLib.NotificationCenter.NotificationCenter.Default.RemoveRegister(UserAvatarNotification.UpdateAvatarCompleteNotification, this);
+
+            ClearUserAvatarData();
         }
 
         private void ClearUserAvatarData()
