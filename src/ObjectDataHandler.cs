@@ -192,7 +192,7 @@ public sealed class ObjectDataHandler : ConfigHandler<ObjectDataHandler> {
         var isEnough = true;
         var code = ServerErrorCode.NO_ERROR;
         foreach (var item in objects) {
-            if (item.Key == default(string)) { //过滤不存在的成本
+            if (string.IsNullOrEmpty(item.Key)) { //过滤不存在的成本
                 continue;
             }
             var lackCount = GetLackCount(item);
@@ -243,7 +243,7 @@ public sealed class ObjectDataHandler : ConfigHandler<ObjectDataHandler> {
         // nothing lacking are listed with 0.
         var lackObjects = new List<ObjectKeyCount>();
         foreach (var item in objects) {
-            if (item.Key == default(string)) { //过滤不存在的成本
+            if (string.IsNullOrEmpty(item.Key)) { //过滤不存在的成本
                 continue;
             }
             var lackCount = GetLackCount(item);
