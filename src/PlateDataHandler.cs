@@ -57,6 +57,11 @@ sealed internal class PlateDataHandler : DataHandler<PlateDataHandler>
                 plateData.ReloadData(data.toDictionary());
                 plateDatas[plateData.id - 1] = plateData;
             }
+            for (int i = 0; i < plateDatas.Length; i++)
+            {
+                if (plateDatas[i] == null)
+                    plateDatas[i] = new PlateData(i + 1, PlateStatus.Lock, 0);
+            }
         }
         // Count configs must be built before caching, and both after plateDatas is filled.
         onLoadCountConfig();
@@ -65,8 +70,8 @@ sealed internal class PlateDataHandler : DataHandler<PlateDataHandler>
 
     public override void SaveCacheData()
     {
-        // A saved list shorter than MaxCount leaves null slots, which would throw here and in
-        // cacheUserData.
+        // Slots missing from a saved list shorter than MaxCount are filled with locked defaults
+        // on load, so none are null here or in cacheUserData.
         foreach (var data in plateDatas)
             data.toDictionary();
         base.SaveCacheData();

@@ -30,4 +30,22 @@ public class PersistenceTests
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "prefs", "parisstat.json")));
         DataHandlerUtils.ExtraPrefix = string.Empty;
     }
+
+    [Fact]
+    public void ASaveWithFewerPlatesThanTheConfigStillStartsTheKitchen()
+    {
+        string save = GameRun.NewSave("persistence-plates");
+        GameRun.Isolated((string folder) =>
+        {
+            GameRun.StartInKitchen("persistence-plates", folder);
+            PlayerPrefsUtils.ForceSave();
+        }, save);
+        File.WriteAllText(Path.Combine(save, "prefs", "plate.json"), "{\"list\":[{\"id\":1,\"status\":2,\"foodInstanceId\":0}]}");
+        GameRun.Isolated((string folder) =>
+        {
+            GameRun.StartInKitchen("persistence-plates", folder);
+            Assert.Equal(GameStatus.Progress, EducationUI.EducationNode.Instance.status);
+            Assert.Equal(12, EducationUI.EducationNode.Instance.unitMgr.plates.Length);
+        }, save);
+    }
 }
