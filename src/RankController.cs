@@ -132,10 +132,11 @@ public class RankController
 
             if (this.rankRemainTime == 0)
             {
+                updateRankValue();
+
                 if (this.rankType == RankType.FireBase)
                 {
-                    // rankKey is not recomputed here, so the forced restart reuses the old key
-                    // until updateRankValue runs.
+                    // rankKey is recomputed above, so the forced restart uses the new period's key.
                     fireBaseRankObject.startRank(this.rankKey, true);
                 }
                 else if (this.rankType == RankType.Bmob)
