@@ -295,6 +295,7 @@ public sealed class SettingManager : SingletonData<SettingManager>
 	public void CleanCacheData()
 	{
 		_reloadSceneCount = 0;
+		_sceneName = null;
         currentSceneName = "main";
     }
 }
