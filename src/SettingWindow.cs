@@ -67,11 +67,13 @@ public class SettingWindow : PopupWindow<SettingUI.SettingMainNode> {
         _mainNode.mainNode.userNameNode.userNameLabel.onFocusOut.Add(onFocusOutEvent);
 
         // publishChannel
+#if UNITY_IOS
         _mainNode.mainNode.status.selectedPage = "ios";
-
-        // The second assignment overrides the first, so the android page is always what ends up
+#else
+        // On every other platform the android page is what ends up
         // selected.
         _mainNode.mainNode.status.selectedPage = "android";
+#endif
     }
 
     void ReloadNameView() {
