@@ -176,7 +176,9 @@ public class ShopWindow : PopupWindow<ShopUI.ShopMainNode> {
 	}
 
     void onUnlockChefEvent() {
-        reloadChefList(false);
+        if (_type != ShopMenuType.Food) {
+            reloadChefList(false);
+        }
     }
 
 	public override void CloseBtnEvent ()

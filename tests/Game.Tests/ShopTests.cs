@@ -39,6 +39,16 @@ public class ShopTests
     });
 
     [Fact]
+    public void AChefUnlockedWhileTheFoodTabShowsLeavesTheDishList() => GameRun.Isolated(() =>
+    {
+        OpenShop(false);
+        string dishes = TextScreen.Tree("ShopWindow/ShopMainNode/mainNode/list");
+        Data.unlockChef(Data.chefDataList[1]);
+        GameRun.Wait(0.2f);
+        Assert.Equal(dishes, TextScreen.Tree("ShopWindow/ShopMainNode/mainNode/list"));
+    });
+
+    [Fact]
     public void AGemUpgradeThatFindsThePlatesFullKeepsTheGems() => GameRun.Isolated(() =>
     {
         OpenShop(false);
