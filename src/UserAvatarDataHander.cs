@@ -52,6 +52,7 @@ public class UserAvatarDataHander : ConfigHandler<UserAvatarDataHander>
             {
                 // The timer is added before Step is set and the first tick runs at once, so the
                 // check steps start without waiting a second.
+                _currentCount = 0;
                 SingletonData<TimerManager>.Instance.Add(1.0f, -1, UpdateUserAvatarStatus);
                 Step = UpdateUserAvatarStep.CheckPlatformUserPictureStep;
                 UpdateUserAvatarStatus();
@@ -113,8 +114,8 @@ public class UserAvatarDataHander : ConfigHandler<UserAvatarDataHander>
                 WebUpdateAvatarComplete(true);
             }else if(_step == UpdateUserAvatarStep.LoadUserPictureStep || _step== UpdateUserAvatarStep.RetryLoadUserPictureStep)
             {
-                // This counter is never reset in the shown code, so the retry limit counts across
-                // refreshes.
+                // This counter is reset when a refresh starts, so the retry limit counts within
+                // one refresh.
                 _currentCount++;
                 // 加载头像
                 Common.Log("UpdateUserAvatarStatus 重新加载头像");
