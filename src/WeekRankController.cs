@@ -11,10 +11,11 @@ public class WeekRankController : RankController
     {
         DateTime curDateTime = NTPManger.Instance.NowTime.ToUniversalTime();
         int tempWeek = DataTimeConvert.getIso8601WeekOfYear(curDateTime);
+        int isoYear = System.Globalization.ISOWeek.GetYear(curDateTime);
 
         // Example: production, 2024, week 7 gives "production20247"; week numbers are not padded,
         // so weeks 1 to 9 have shorter keys.
-        this.rankKey = string.Format("{0}{1}{2}", CommonConfig.IsProduction() ? "production" : "dev", curDateTime.Year, tempWeek);
+        this.rankKey = string.Format("{0}{1}{2}", CommonConfig.IsProduction() ? "production" : "dev", isoYear, tempWeek);
         this.rankEndTime = DataTimeConvert.getWeekEndTime(curDateTime);
 
         this.rankRemainTime = Mathf.Max(this.rankEndTime - DataTimeConvert.greenwichTimestampInt(NTPManger.Instance.NowTime), 0);
