@@ -94,7 +94,7 @@ public class WeixinManager : DataHandler<WeixinManager>
     void OnGetUserInfoEvent(int errorCode, bool networkFailure,WXSDKCacheData cacheData)
     {
 
-        // Only success is handled; any other code is ignored. The avatar URL goes into
+        // Any nonzero code reports failure with a null profile. The avatar URL goes into
         // PlayerImgUrl, not into the login dictionary.
         if(errorCode == 0)
         {
@@ -105,6 +105,10 @@ public class WeixinManager : DataHandler<WeixinManager>
                 {"id", cacheData.openid},
                 {"name", cacheData.nickname},
             });
+        }
+        else
+        {
+            DataHandler<UserBaseDataHandler>.Instance.SocialLogin(false, null);
         }
 
     }
