@@ -44,7 +44,7 @@ public class Guide2GuideStep1: NPCGuideStep
 
 
         // Picks the serving food with the highest id, e.g. ids 3 and 7 serving gives 7. If none is
-        // serving, food stays null and food.node throws.
+        // serving, food stays null and no gestures are set.
         int foodId = 0;
 
         Food food = null;
@@ -58,11 +58,14 @@ public class Guide2GuideStep1: NPCGuideStep
             }
         }
 
-        FairyGUI.GComponent obj = food.node;
+        if (food != null)
+        {
+            FairyGUI.GComponent obj = food.node;
 
-        // The whole education node is the touch and hit area, so any click on it reaches the
-        // capture and ends the guide.
-        SetGestures(obj, educationNode, educationNode);
+            // The whole education node is the touch and hit area, so any click on it reaches the
+            // capture and ends the guide.
+            SetGestures(obj, educationNode, educationNode);
+        }
         SetGesturesMoveAnimation(educationNode.tableNode.startNode);
     }
 
