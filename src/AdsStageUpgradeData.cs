@@ -90,11 +90,11 @@ public class AdsStageUpgradeData{
             {
                 continue;
             }
-            int _ml1 = Mathf.Max(config.TriggerMinLevel < 0 ? 1 : currentMaxId - config.TriggerMinLevel, 1);
-            int _ml2 = Mathf.Max(currentMaxId - config.TriggerMaxLevel, 1);
-            int _ml3 = Mathf.Max(_ml1, _ml2);
-            int _ml4 = Mathf.Min(_ml1, _ml2);
-            if(id < _ml4 || id > _ml3)
+            int minLevelBound = Mathf.Max(config.TriggerMinLevel < 0 ? 1 : currentMaxId - config.TriggerMinLevel, 1);
+            int maxLevelBound = Mathf.Max(currentMaxId - config.TriggerMaxLevel, 1);
+            int highestId = Mathf.Max(minLevelBound, maxLevelBound);
+            int lowestId = Mathf.Min(minLevelBound, maxLevelBound);
+            if(id < lowestId || id > highestId)
             {
                 continue;
             }

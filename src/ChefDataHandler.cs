@@ -161,12 +161,12 @@ public sealed class ChefDataHandler : DataHandler<ChefDataHandler> {
     /// such chef it stays 0.
     /// </summary>
     public void updateTurntableAddition() {
-        var difficulty = 0;
+        var addition = 0;
         foreach (var item in _chefDatas) {
             if (item.Value.status == 3 && item.Value.selected && item.Value.Config.skillConfig.containTurntableSkill()) {
-                difficulty += item.Value.Config.skillConfig.turntableSkillConfig.addition;
+                addition += item.Value.Config.skillConfig.turntableSkillConfig.addition;
             }
         }
-        turntableAddition = difficulty;
+        turntableAddition = addition;
     }
 }

@@ -291,12 +291,12 @@ public class CollectWindow : PopupWindow<CollectUI.CollectMainNode>
 				}
 				// The button first rises 40 px and then slides back off-screen, where it is
 				// hidden.
-				var aiY = -_mainNode.goldPigBtn.actualHeight - 100;
+				var hiddenY = -_mainNode.goldPigBtn.actualHeight - 100;
 				var seq = pigBtn.CreateSequence (true);
 				seq.AppendInterval(time).AppendCallback(()=>{
 					pigBtn.runPiggyBankStandby();
 				}).Append (pigBtn.DoTweenMoveY (_piggyBankBtnXY.y + 40, 14f / 60f))
-				   .Append (pigBtn.DoTweenMoveY (aiY, 10f / 60f))
+				   .Append (pigBtn.DoTweenMoveY (hiddenY, 10f / 60f))
 				   .OnComplete (() => {
 						pigBtn.visible = false;
 				});

@@ -1323,8 +1323,8 @@ public class EducationData
             onChangeMaxFoodId(data.id, false);
         }
 
-        int at = DataHandler<FoodDataHandler>.Instance.addFoodActualCount(data.id, 1);
-        updateNewspaperByFood(data.id,at);
+        int actualCount = DataHandler<FoodDataHandler>.Instance.addFoodActualCount(data.id, 1);
+        updateNewspaperByFood(data.id,actualCount);
         saveFood();
 
     }
@@ -2351,12 +2351,12 @@ public class EducationData
             return;
         }
         ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData(0);
-        double c1 = data.count;
-        if (c1 <= 0)
+        double totalGold = data.count;
+        if (totalGold <= 0)
         {
-            c1 = DataHandler<ResourceDataHandler>.Instance.GetCacheData(currentGoldKey).Count;
+            totalGold = DataHandler<ResourceDataHandler>.Instance.GetCacheData(currentGoldKey).Count;
         }
-        data.ReloadCount(c1 + count);
+        data.ReloadCount(totalGold + count);
 
         Global.Instance.writeRank();
     }

@@ -338,11 +338,11 @@ sealed class PopupManager : SingletonData<PopupManager>
 
         // Timed props open the resource window even with no EventResourceGet flag, so this branch
         // runs on every call while the lookup returns non-null.
-        var osdl = EducationUI.EducationNode.Instance.mainData.getTimePropObjectKeyCounts();
-        if (HadPopupOption(PopupNodeOption.EventResourceGet) || osdl != null)
+        var timePropRewards = EducationUI.EducationNode.Instance.mainData.getTimePropObjectKeyCounts();
+        if (HadPopupOption(PopupNodeOption.EventResourceGet) || timePropRewards != null)
         {
             RemovePopupOption(PopupNodeOption.EventResourceGet);
-            var resourceGetWindow = new ResourceGetWindow(osdl, false, true);
+            var resourceGetWindow = new ResourceGetWindow(timePropRewards, false, true);
             SingletonData<PopupManager>.Instance.ShowWindow(resourceGetWindow);
             return;
         }

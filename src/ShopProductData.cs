@@ -57,7 +57,7 @@ public class ShopProductData
         cacheData = new Dictionary<string, object>();
     }
 
-    public bool checkReachLimit()
+    public bool isUnderPurchaseLimit()
     {
         // LimitCount 0 or below means unlimited and returns false.
         if (config.LimitCount <= 0)

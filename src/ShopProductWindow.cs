@@ -65,8 +65,8 @@ public class ShopProductWindow : PopupWindow<ShopProductUI.ShopProductMainNode> 
 		var shopProducts = DataHandler<ShopDataHandler>.Instance.GetShopProducts("giftPack");
 		foreach (var shopProduct in shopProducts) {
 			var shopProductData = DataHandler<ShopDataHandler>.Instance.shopProductDatas[shopProduct.ProductId];
-			// Only gift packs whose checkReachLimit returns true are added.
-			if (!shopProductData.checkReachLimit()) {
+			// Only gift packs still under their purchase limit are added.
+			if (!shopProductData.isUnderPurchaseLimit()) {
 				continue;
 			}
 			_list.Add(new ShopProductObject("giftPack", shopProduct));

@@ -76,16 +76,16 @@ public class UnitManager
         }
         foreach(ExtendList<Unit> list in _units)
         {
-            bool _b = false;
+            bool anyDeleted = false;
             foreach(Unit unit in list.ToArray)
             {
                 if(unit.deleteLater)
                 {
                     unit.deleteNow();
-                    _b = true;
+                    anyDeleted = true;
                 }
             }
-            if(_b)
+            if(anyDeleted)
             {
                 list.RemoveAll(x => x.deleteLater);
             }
@@ -278,21 +278,21 @@ public class UnitManager
         }
         // If more foods are at status 3 than maxCircle allows, the extras go back to status 2. For
         // example, 7 circling with a max of 5 means 2 are demoted.
-        int _fc = mainNode.mainData.getFoodCircleCount();
-        int _mc = mainNode.mainData.maxCircle;
-        if(_fc > _mc)
+        int circleCount = mainNode.mainData.getFoodCircleCount();
+        int maxCircleCount = mainNode.mainData.maxCircle;
+        if(circleCount > maxCircleCount)
         {
-            int _sum = _fc - _mc;
+            int excess = circleCount - maxCircleCount;
             foreach(Food fd in foods)
             {
-                if(_sum <= 0)
+                if(excess <= 0)
                 {
                     break;
                 }
                 if(fd.foodStatus == 3)
                 {
                     fd.foodStatus = 2;
-                    _sum--;
+                    excess--;
                 }
             }
             mainNode.mainData.saveFood();

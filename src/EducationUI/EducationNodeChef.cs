@@ -39,13 +39,13 @@ namespace EducationUI
 						_unlockChefDatas1.Clear ();
 						_unlockChefDatas2.Clear ();
 						int i = 0;
-						foreach (ChefData v2 in mainData.selectChefList) {
+						foreach (ChefData chefData in mainData.selectChefList) {
 								if (i < 4) {
-										_unlockChefDatas.Add (v2);
+										_unlockChefDatas.Add (chefData);
 								} else if (i >= 4 && i < 9) {
-										_unlockChefDatas1.Add (v2);
+										_unlockChefDatas1.Add (chefData);
 								} else {
-										_unlockChefDatas2.Add (v2);
+										_unlockChefDatas2.Add (chefData);
 								}
 								i++;
 						}

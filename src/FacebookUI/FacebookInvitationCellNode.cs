@@ -180,10 +180,10 @@ namespace FacebookUI
 
                 if (_chefData.socialId != null)
                 {
-                    FacebookFriendData homeX = DataHandler<FacebookManager>.Instance.MyFriends.objectValue(_chefData.socialId) as FacebookFriendData;
-                    if (homeX != null)
+                    FacebookFriendData friendData = DataHandler<FacebookManager>.Instance.MyFriends.objectValue(_chefData.socialId) as FacebookFriendData;
+                    if (friendData != null)
                     {
-                        nameLabel.text = homeX.Name;
+                        nameLabel.text = friendData.Name;
                         connectStatus.selectedIndex = 1;
                         hasUserStatus.selectedIndex = 1;
                     }
