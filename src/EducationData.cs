@@ -451,7 +451,7 @@ public class EducationData
 
         foreach (ChefData data in chefDataList)
         {
-            if (data.selected && data.status == (int)ChefStatus.Change)
+            if (data.selected && data.status == ChefStatus.Change)
             {
                 selectChefList.Add(data);
             }
@@ -568,7 +568,7 @@ public class EducationData
         {
             return false;
         }
-        if (data.status != (int)ChefStatus.Change)
+        if (data.status != ChefStatus.Change)
         {
             return false;
         }
@@ -641,7 +641,7 @@ public class EducationData
         }
         foreach (ChefData chefData in friendChefDataList)
         {
-            if (chefData.selected && chefData.status == (int)ChefStatus.Change)
+            if (chefData.selected && chefData.status == ChefStatus.Change)
             {
                 refreshChefSkillBonusByData(chefData, true);
             }
@@ -774,7 +774,7 @@ public class EducationData
         int total = 0;
         foreach (ChefData chefData in friendChefDataList)
         {
-            if (index != 0 && chefData.status == (int)ChefStatus.Change)
+            if (index != 0 && chefData.status == ChefStatus.Change)
             {
                 total++;
             }
@@ -803,7 +803,7 @@ public class EducationData
         {
             // Slot 0 is skipped here too, and friends who already hold a chef are matched by
             // socialId and passed over.
-            if (index != 0 && chefData.status != (int)ChefStatus.Change)
+            if (index != 0 && chefData.status != ChefStatus.Change)
             {
                 foreach (var item in myfriends)
                 {
@@ -826,7 +826,7 @@ public class EducationData
         // Slot 0 is unlocked with the player's own platformId once a platform login exists.
         // friendChefDataList must hold at least one entry.
         ChefData chefData = friendChefDataList[0];
-        if (isLogin && chefData.status != (int)ChefStatus.Change)
+        if (isLogin && chefData.status != ChefStatus.Change)
         {
             unlockFriendChefData(chefData, DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.platformId);
         }
@@ -1012,7 +1012,7 @@ public class EducationData
             {
                 // An unlocked event whose currentFoodId is still 0 has not been entered yet. In
                 // event scenes this is always false.
-                if (d.status == (int)EventStatus.Unlock && d.currentFoodId == 0)
+                if (d.status == EventStatus.Unlock && d.currentFoodId == 0)
                 {
                     return true;
                 }
@@ -1032,7 +1032,7 @@ public class EducationData
             {
                 // This relies on the numeric order of EventStatus: every status above Recommend
                 // counts as unlocked.
-                if (d.status > (int)EventStatus.Recommend)
+                if (d.status > EventStatus.Recommend)
                 {
                     return true;
                 }
@@ -1123,7 +1123,7 @@ public class EducationData
     {
         // The reward is paid only while the event is in Unlock status, and eventRefresh then moves
         // it on.
-        if (currentEventData.status == (int)EventStatus.Unlock)
+        if (currentEventData.status == EventStatus.Unlock)
         {
             claimRewardList(currentEventData.rewards);
             currentEventData.eventRefresh(true);
@@ -1144,7 +1144,7 @@ public class EducationData
         }
         foreach (EventData d in eventDataList)
         {
-            if (d.status == (int)EventStatus.Recommend && !d.isComingSoon)
+            if (d.status == EventStatus.Recommend && !d.isComingSoon)
             {
                 return d;
             }
@@ -1166,7 +1166,7 @@ public class EducationData
         // not-coming-soon event in array order is used, falling back to the current scene's event.
         foreach (EventData d in eventDataList)
         {
-            if (d.status == (int)EventStatus.Doing && d.checkOvertime())
+            if (d.status == EventStatus.Doing && d.checkOvertime())
             {
                 return d;
             }
@@ -1174,7 +1174,7 @@ public class EducationData
         EventData ed = currentEventData;
         foreach (EventData d in eventDataList)
         {
-            if (d.status == (int)EventStatus.Unlock && !d.isComingSoon)
+            if (d.status == EventStatus.Unlock && !d.isComingSoon)
             {
                 ed = d;
             }
@@ -1308,7 +1308,7 @@ public class EducationData
         {
             DataHandler<FoodDataHandler>.Instance.addFoodCount(data.id, 1);
         }
-        if (source == (int)FoodSource.Compound)
+        if (source == FoodSource.Compound)
         {
             addExp(getFoodExp(data.id));
             int oldMaxFoodId = currentMaxId;
@@ -1352,7 +1352,7 @@ public class EducationData
         int count = 0;
         foreach (FoodData data in getFoodDatas())
         {
-            if (data.status == (int)FoodStatus.Eatting)
+            if (data.status == FoodStatus.Eatting)
             {
                 ++count;
             }
@@ -1407,7 +1407,7 @@ public class EducationData
         double ret = 0;
         foreach (FoodData data in getFoodDatas())
         {
-            if (data.status != (int)FoodStatus.Eatting)
+            if (data.status != FoodStatus.Eatting)
             {
                 continue;
             }
@@ -1910,7 +1910,7 @@ public class EducationData
     {
         foreach (NewspaperData data in newspaperDatas)
         {
-            if (data.status == (int)NewspaperStatus.Recommend)
+            if (data.status == NewspaperStatus.Recommend)
             {
                 appearNewspaperEvent(data);
                 return true;
@@ -1953,7 +1953,7 @@ public class EducationData
             return;
         }
         NewspaperData data = DataHandler<NewspaperDataHandler>.Instance.getFoodDatasByFoodId(foodId);
-        if (data == null || data.status != (int)NewspaperStatus.Lock)
+        if (data == null || data.status != NewspaperStatus.Lock)
         {
             return;
         }
@@ -2090,17 +2090,17 @@ public class EducationData
 
     private void unlockPiggyBank()
     {
-        if (piggyBankData.status != (int)PiggyBankStatus.Lock)
+        if (piggyBankData.status != PiggyBankStatus.Lock)
         {
             return;
         }
-        piggyBankData.status = (int)PiggyBankStatus.Unlock;
+        piggyBankData.status = PiggyBankStatus.Unlock;
         addCacheData("piggyBank");
     }
 
     private void savePiggyBankGem(int count)
     {
-        if (piggyBankData.status != (int)PiggyBankStatus.Unlock)
+        if (piggyBankData.status != PiggyBankStatus.Unlock)
         {
             return;
         }
@@ -2118,12 +2118,12 @@ public class EducationData
 
     public void closePiggyBank()
     {
-        if (piggyBankData.status != (int)PiggyBankStatus.Unlock)
+        if (piggyBankData.status != PiggyBankStatus.Unlock)
         {
             return;
         }
         // The status changes before paying, so a second call finds PaidOff and pays nothing.
-        piggyBankData.status = (int)PiggyBankStatus.PaidOff;
+        piggyBankData.status = PiggyBankStatus.PaidOff;
         addGem(piggyBankData.gem);
         piggyBankData.gem = 0;
         addCacheData("piggyBank");
@@ -2478,7 +2478,7 @@ public class EducationData
         if (gourmetConfig.type == "reward")
         {
             List<ObjectKeyCount> allReward = gourmetConfig.getRewards(ads,currentMaxId,maxId);
-            claimRewardListByParameters(allReward, new ClaimRewardParameters(false,(int)FoodSource.Gourmet, false, chefGourmetGoldenPlateCount, false, false));
+            claimRewardListByParameters(allReward, new ClaimRewardParameters(false,FoodSource.Gourmet, false, chefGourmetGoldenPlateCount, false, false));
         }
         else if (gourmetConfig.type == "multipleGold")
         {
@@ -2855,7 +2855,7 @@ public class EducationData
             checkUnlockPlateStatus();
             foreach (ChefData chefData in chefDataList)
             {
-                if (chefData.Config.type == (int)ChefType.Subscription)
+                if (chefData.Config.type == ChefType.Subscription)
                 {
                     unlockingChef(chefData);
                 }
@@ -2869,7 +2869,7 @@ public class EducationData
             checkUnlockPlateStatus();
             foreach (ChefData chefData in chefDataList)
             {
-                if (chefData.Config.type == (int)ChefType.Subscription)
+                if (chefData.Config.type == ChefType.Subscription)
                 {
                     unlockChef(chefData);
                 }

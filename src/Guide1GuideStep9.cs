@@ -20,7 +20,7 @@ public class Guide1GuideStep9: NPCDialogueInputStep
     /// </summary>
     public override void StepEnd()
     {
-        EducationUI.EducationNode educationNode = EducationUI.EducationNode.Instance as EducationUI.EducationNode;
+        EducationUI.EducationNode educationNode = EducationUI.EducationNode.Instance;
         educationNode.playUserInfoEnterAnimation();
 
         string userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;

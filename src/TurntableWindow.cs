@@ -159,7 +159,7 @@ public class TurntableWindow : PopupWindow<TurntableMainNode>
             _adButton.touchable = false;
             _mainNode.mainNode.gemBtn.touchable = false;
             // Shows the count as if already used while the ad plays, never going below 0.
-            int tempCount = (int)Mathf.Max(0, educationData.turntableData.currentCount - 1);
+            int tempCount = Mathf.Max(0, educationData.turntableData.currentCount - 1);
             _mainNode.mainNode.adsCountLabel.text = string.Format("({0}/{1})", tempCount, educationData.turntableData.limitCount);
         }
         else

@@ -222,7 +222,7 @@ namespace EducationUI
 
 				public void runGemAnimation ()
 				{
-						GLabel node1 = gemResourceNode as GLabel;
+						GLabel node1 = gemResourceNode;
 						// Places the effect a tenth of the node's size in from its top-left
 						// corner, in its parent's coordinates. No conversion to root space is
 						// done.

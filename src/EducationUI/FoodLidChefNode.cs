@@ -119,7 +119,7 @@ namespace EducationUI
 			_chefData = chefData;
 			var chefUIData = EducationNode.Instance.mainData.getChefUIData(chefData);
 			// Only Person chefs use social avatars. Other types show the configured icon.
-			if (_chefData.Config.type != (int)ChefType.Person)
+			if (_chefData.Config.type != ChefType.Person)
 			{
 				iconNode.url = chefUIData.objectConfig.FullUrl;
 			}
