@@ -520,8 +520,7 @@ public class EducationData
 
     public void unlockSystemChef()
     {
-        var data = chefMultipleData;
-        data.isPerpetual = true;
+        chefMultipleData.isPerpetual = true;
     }
 
     public void unlockingChef(ChefData data)
@@ -589,8 +588,7 @@ public class EducationData
 
         // The chef gold multiplier is refreshed after every selection change, because chef skills
         // and the social addition both feed chefUnionFBResourceMultiple.
-        var md = chefMultipleData;
-        md.multiple = chefUnionFBResourceMultiple;
+        chefMultipleData.multiple = chefUnionFBResourceMultiple;
         selectChefEvent();
         saveChef();
         return true;
@@ -611,8 +609,7 @@ public class EducationData
 
         turntableData.updateCountByAddition(addition);
 
-        var md = chefMultipleData;
-        md.multiple = chefUnionFBResourceMultiple;
+        chefMultipleData.multiple = chefUnionFBResourceMultiple;
         selectChefEvent();
         saveChef();
     }
@@ -1199,8 +1196,7 @@ public class EducationData
 
     private void refreshFacebookMultiply()
     {
-        var md = chefMultipleData;
-        md.multiple = chefUnionFBResourceMultiple;
+        chefMultipleData.multiple = chefUnionFBResourceMultiple;
 
         mainNode.updateOutputUI();
     }
@@ -1524,8 +1520,7 @@ public class EducationData
     public double getFoodCostGem(int foodId)
     {
         FoodPropertyConfig propertyConfig = DataHandler<FoodDataHandler>.Instance.getPropertyConfig(foodId);
-        ObjectKeyCount okc1 = ConfigHandler<CostDataHandler>.Instance.GetFirstCost(propertyConfig.GemCostId);
-        return okc1.Count;
+        return ConfigHandler<CostDataHandler>.Instance.GetFirstCost(propertyConfig.GemCostId).Count;
     }
 
     private int _foodAutoProduceIndex;
@@ -2689,8 +2684,7 @@ public class EducationData
 
     public void addSpeedupByTime(double time)
     {
-        var inst = speedupMultipleData;
-        inst.addRemainTime(time);
+        speedupMultipleData.addRemainTime(time);
     }
 
     public void testAddSpeedup(double time)

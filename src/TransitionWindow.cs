@@ -25,8 +25,7 @@ public class TransitionWindow : PopupWindow<TransitionNode>
         _sceneName = sceneName;
         _type = type;
 
-        string loadingBgUI = "LoadingBgUI";
-        _uiSource = new BaseUISource(true, loadingBgUI, "TransitionUI");
+        _uiSource = new BaseUISource(true, "LoadingBgUI", "TransitionUI");
         Debug.Log($"Profile TransitionWindow Construct {Time.realtimeSinceStartup}");
 
         this.AddUISource(_uiSource);

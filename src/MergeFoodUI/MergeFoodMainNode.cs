@@ -184,8 +184,7 @@ namespace MergeFoodUI
                 return;
             }
 
-            GObject gameContainer = this;
-            ShareScreenshotsTextHelper.Screenshots(gameContainer, texture2D =>
+            ShareScreenshotsTextHelper.Screenshots(this, texture2D =>
             {
                 GameLib.ShareUtil.ShareImage(Common.LocalizedStringForKey("ShareImageTitle", true), Common.LocalizedStringForKey("ShareImageMessage", true), texture2D);
                 GameSDK.ChannelManager.Instance.TrackingShare(DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId, "share_new_food");
