@@ -142,7 +142,7 @@ public class AdUpgradeFoodWindow : PopupWindow<AdUpgradeFoodUI.AdUpgradeFoodMain
 				// Only when no upgrade happened is the original dish bought on close, so the
 				// player always ends up with one of the two dishes.
 				if (_mainNode.status.selectedIndex == 0) {
-						ServerErrorCode error = EducationUI.EducationNode.Instance.buyFood (_buyFoodId, 2);
+						ServerErrorCode error = EducationUI.EducationNode.Instance.buyFood (_buyFoodId, FoodSource.Buy);
 						EducationUI.EducationNode.Instance.showNoticeInformationNodeByErrorCode (error);
 				}
 				base.CloseBtnEvent();

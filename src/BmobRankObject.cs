@@ -130,7 +130,7 @@ public class BmobRankObject
 
 	public void readSelfRank()
 	{
-		ResourceData resourceData = DataHandler<ResourceDataHandler>.Instance.GetCacheData(0);
+		ResourceData resourceData = DataHandler<ResourceDataHandler>.Instance.GetCacheData(ResourceData.TotalResourceGold);
 		if(resourceData == null)
 			return;
 
@@ -159,7 +159,7 @@ public class BmobRankObject
 			return;
 
 		Debug.Log("BmobDatabase writeRank start");
-		double currentCount = DataHandler<ResourceDataHandler>.Instance.GetCacheData(0).Count;
+		double currentCount = DataHandler<ResourceDataHandler>.Instance.GetCacheData(ResourceData.TotalResourceGold).Count;
 		// A zero or negative gold count is never uploaded.
 		if(currentCount <= 0)
 			return;
@@ -216,7 +216,7 @@ public class BmobRankObject
 
 	public void testWriteRank()
 	{
-		double currentCount = DataHandler<ResourceDataHandler>.Instance.GetCacheData(0).Count;
+		double currentCount = DataHandler<ResourceDataHandler>.Instance.GetCacheData(ResourceData.TotalResourceGold).Count;
 		if(currentCount <= 0)
 			return;
 

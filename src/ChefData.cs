@@ -47,7 +47,7 @@ public class ChefData {
         id = this.Config.id;
         // Fresh chefs start at status 1 when the config type is 4 and at status 2 otherwise;
         // ChefUIData treats status 3 as unlocked.
-        status = this.Config.type == 4 ? 1 : 2;
+        status = this.Config.type == ChefType.Event ? ChefStatus.Lock : ChefStatus.Unlocking;
         selected = false;
         produceSkillExtraNumber = 0;
         upgradeSkillExtraNumber = 0;

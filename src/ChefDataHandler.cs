@@ -58,7 +58,7 @@ public sealed class ChefDataHandler : DataHandler<ChefDataHandler> {
         var datas = DictionaryConvert.getValuesList(_chefDatas);
         // Type 5 chefs are left out of the sorted list and go in the friend list. The list is
         // sorted by type, then by ID.
-        var chefDatas = datas.FindAll(x => x.Config.type != 5); //不读取订阅厨师
+        var chefDatas = datas.FindAll(x => x.Config.type != ChefType.Friend); //不读取订阅厨师
         chefDatas.Sort((x, y) => {
             var output = x.Config.type.CompareTo(y.Config.type);
             if (output == 0) {
@@ -67,7 +67,7 @@ public sealed class ChefDataHandler : DataHandler<ChefDataHandler> {
             return output;
         });
         chefDataList = chefDatas.ToArray();
-        friendChefDataList = datas.FindAll(x => x.Config.type == 5).ToArray();
+        friendChefDataList = datas.FindAll(x => x.Config.type == ChefType.Friend).ToArray();
 
         updateMutiplyGold();
         updateTurntableAddition();
@@ -122,13 +122,13 @@ public sealed class ChefDataHandler : DataHandler<ChefDataHandler> {
     /// Status 3 is the only state that counts for the gold and spin bonuses.
     /// </summary>
     public void unlockChef(ChefData data) {
-        data.status = 3;
+        data.status = ChefStatus.Unlock;
     }
 
     public void unlockingChef(ChefData data, bool force = false) {
         // Moves status 1 to 2; force skips the check on the current status.
-        if (data.status == 1 || force) {
-            data.status = 2;
+        if (data.status == ChefStatus.Lock || force) {
+            data.status = ChefStatus.Unlocking;
         }
     }
 
@@ -149,7 +149,7 @@ public sealed class ChefDataHandler : DataHandler<ChefDataHandler> {
     public void updateMutiplyGold() {
         var gold = 1f;
         foreach (var item in _chefDatas) {
-            if (item.Value.status == 3 && item.Value.selected) {
+            if (item.Value.status == ChefStatus.Unlock && item.Value.selected) {
                 gold += item.Value.Config.multipleGold;
             }
         }
@@ -163,7 +163,7 @@ public sealed class ChefDataHandler : DataHandler<ChefDataHandler> {
     public void updateTurntableAddition() {
         var addition = 0;
         foreach (var item in _chefDatas) {
-            if (item.Value.status == 3 && item.Value.selected && item.Value.Config.skillConfig.containTurntableSkill()) {
+            if (item.Value.status == ChefStatus.Unlock && item.Value.selected && item.Value.Config.skillConfig.containTurntableSkill()) {
                 addition += item.Value.Config.skillConfig.turntableSkillConfig.addition;
             }
         }

@@ -22,11 +22,11 @@ public class CommonActivateSkill : ActivateSkill
         Food food = (Food)this.unit;
 
         // Only status 1 dishes get the lid. Source 5 and other statuses go straight to Over.
-        if (food.foodData.status == 1)
+        if (food.foodData.status == FoodStatus.Activate)
         {
             food.foodStatus = food.foodData.status;
 
-            if (food.foodData.source != 5)
+            if (food.foodData.source != FoodSource.QuickBuy)
             {
                 status = ActivateSkillStatus.Prepare;
             }
@@ -100,7 +100,7 @@ public class CommonActivateSkill : ActivateSkill
         _lidNode.sa.setAnimation(plateType == FoodSource.PlateTypeGold ? "ui4" : "ui2");
 
         // Time to wait for a tap before opening by itself: 30 s for source 6, 8 s otherwise.
-        _delay = food.foodData.source == 6 ? 30 : 8;
+        _delay = food.foodData.source == FoodSource.Guide ? 30 : 8;
 
         GuideDataHandler.PostNotification("FoodActivatePrepareOverNotification", null, null);
     }

@@ -493,7 +493,7 @@ public class EducationData
         List<ChefData> ret = new List<ChefData>();
         foreach (ChefData d in chefDataList)
         {
-            if (d.Config.type == 4)
+            if (d.Config.type == ChefType.Event)
             {
                 ret.Add(d);
             }
@@ -509,7 +509,7 @@ public class EducationData
     {
         foreach (ChefData d in chefDataList)
         {
-            if (d.Config.type == 4 && d.Config.eventId == currentEventData.id)
+            if (d.Config.type == ChefType.Event && d.Config.eventId == currentEventData.id)
             {
                 return d.id;
             }
@@ -2345,7 +2345,7 @@ public class EducationData
         {
             return;
         }
-        ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData(0);
+        ResourceData data = DataHandler<ResourceDataHandler>.Instance.GetCacheData(ResourceData.TotalResourceGold);
         double totalGold = data.count;
         if (totalGold <= 0)
         {

@@ -95,7 +95,7 @@ public class Food : PlateFillUnit
     this.triggerSkillInterval("LocusSkill", "Locus", false, null, true);
     // Only new dishes with source 1 play the merge activation; restored dishes always play the
     // common one.
-    string skillClipName = (!byData && this.foodData.source == 1) ?
+    string skillClipName = (!byData && this.foodData.source == FoodSource.Compound) ?
       "CompoundActivateSkill" : "CommonActivateSkill";
     this.triggerSkillInterval(skillClipName, "Activate", false, null, true);
   }
@@ -441,7 +441,7 @@ public class Food : PlateFillUnit
       srcPlate.setFood(null);
       this.unitMgr.removeFood(selectPlate.food);
       selectPlate.setFood(null);
-      this.unitMgr.createFoodById(tempNextId, 1, 
+      this.unitMgr.createFoodById(tempNextId, FoodSource.Compound, 
         selectPlate);
       this.mainNode.updateBuyButtonUI();
 			GameSDK.ChannelManager.Instance.TrackingCompoundFood(DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId,tempNextId);

@@ -360,7 +360,7 @@ public class Global
 
     public bool IsEduScene()
     {
-        return SceneManager.GetActiveScene().buildIndex == 2;
+        return SceneManager.GetActiveScene().buildIndex == (int)SceneName.Education;
     }
 
     public bool IsInEduScene()

@@ -289,9 +289,9 @@ public class UnitManager
                 {
                     break;
                 }
-                if(fd.foodStatus == 3)
+                if(fd.foodStatus == FoodStatus.Circle)
                 {
-                    fd.foodStatus = 2;
+                    fd.foodStatus = FoodStatus.Stay;
                     excess--;
                 }
             }

@@ -258,7 +258,7 @@ namespace EducationUI
 								return;
 						}
 						int num = 10;
-						ObjectConfig objectConfig = ConfigHandler<ObjectDataHandler>.Instance.GetObjectConfig ("resource", 2);
+						ObjectConfig objectConfig = ConfigHandler<ObjectDataHandler>.Instance.GetObjectConfig ("resource", ResourceData.ResourceGem);
 						GProgressBar bar = piggyBankBtn.barNode;
 						Vector2 nodeV2 = bar.parent.TransformPoint (bar.xy + bar.size * 0.5f, GRoot.inst);
 						Vector2 v2 = obj.parent.TransformPoint (obj.xy, GRoot.inst);

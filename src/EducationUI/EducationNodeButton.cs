@@ -87,7 +87,7 @@ namespace EducationUI
 						}
 						// Source 5 tags purchases made with quick buy. The plain buyFood default
 						// is 2.
-						ServerErrorCode errorCode = buyFood (mainData.currentBuyId, 5);
+						ServerErrorCode errorCode = buyFood (mainData.currentBuyId, FoodSource.QuickBuy);
 						if (!DataHandler<GuideDataHandler>.Instance.IsGuiding) {
 								bool isGoldNotEnough = errorCode == ServerErrorCode.GOLD_NOT_ENOUGH;
 								if (isGoldNotEnough) {
@@ -151,7 +151,7 @@ namespace EducationUI
 				/// Gold is checked first but taken only after the food is created, so a full plate
 				/// costs nothing.
 				/// </summary>
-				public ServerErrorCode buyFood (int id, int source = 2)
+				public ServerErrorCode buyFood (int id, int source = FoodSource.Buy)
 				{
 						double foodCost = mainData.getFoodCostByLogic (id);
 						bool isEnough = mainData.checkGoldEnough (foodCost);
@@ -173,7 +173,7 @@ namespace EducationUI
 						if (isEnough) {
 								// Checks the cost of id but creates nextId, charging the lower
 								// food's price.
-								bool hadCreated = unitMgr.createFoodByReward (nextId, 4, true);
+								bool hadCreated = unitMgr.createFoodByReward (nextId, FoodSource.Reward, true);
 								if (hadCreated) {
 										return mainData.costGold (foodCost);
 								} else {
@@ -188,7 +188,7 @@ namespace EducationUI
 						double foodCost = mainData.getFoodCostGem (id);
 						bool isEnough = mainData.checkGemEnough (foodCost);
 						if (isEnough) {
-								bool hadCreated = unitMgr.createFoodByOperate (id, 2);
+								bool hadCreated = unitMgr.createFoodByOperate (id, FoodSource.Buy);
 								if (hadCreated) {
 										return mainData.costGem (foodCost);
 								} else {
@@ -203,7 +203,7 @@ namespace EducationUI
 				/// </summary>
 				public ServerErrorCode adBuyFood (int id)
 				{
-						bool hadCreated = unitMgr.createFoodByReward (id, 4, true);
+						bool hadCreated = unitMgr.createFoodByReward (id, FoodSource.Reward, true);
 						if (hadCreated) {
 								return ServerErrorCode.NO_ERROR;
 						} else {

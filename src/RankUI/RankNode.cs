@@ -75,14 +75,14 @@ namespace RankUI
             {
                 string userId = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.userId;
                 string userName = DataHandler<UserBaseDataHandler>.Instance.GameBaseUserData.restaurantName;
-                double count = DataHandler<ResourceDataHandler>.Instance.GetCacheData(0).count;
+                double count = DataHandler<ResourceDataHandler>.Instance.GetCacheData(ResourceData.TotalResourceGold).count;
                 rankList = new Dictionary<string, object>
                 {
                     {userId, new Dictionary<string, object>{{"count", count}, {"userId", userId}, {"restaurantName",userName}}}
                 };
             }
 
-            double myGold = DataHandler<ResourceDataHandler>.Instance.GetCacheData(0).count;
+            double myGold = DataHandler<ResourceDataHandler>.Instance.GetCacheData(ResourceData.TotalResourceGold).count;
 
             if (rankList != null)
             {

@@ -200,7 +200,7 @@ namespace ShopUI
 				AdUpgradeFoodWindow w = new AdUpgradeFoodWindow (_foodId);
 				SingletonData<PopupManager>.Instance.ShowWindow (w);
 			} else {
-				ServerErrorCode code = EducationUI.EducationNode.Instance.buyFood (_foodId, 2);
+				ServerErrorCode code = EducationUI.EducationNode.Instance.buyFood (_foodId, FoodSource.Buy);
 				EducationUI.EducationNode.Instance.showNoticeInformationNodeByErrorCode (code);
 			}
 		}
