@@ -41,15 +41,7 @@ sealed internal class PlateDataHandler : DataHandler<PlateDataHandler>
         plateDatas = new PlateData[ConfigRoot.MaxCount];
 
         var list = _userData.listValue("list", null);
-        if (list == null)
-        {
-            for (int i = 0; i < plateDatas.Length; i++)
-            {
-                var plateData = new PlateData(i + 1, PlateStatus.Lock, 0);
-                plateDatas[i] = plateData;
-            }
-        }
-        else
+        if (list != null)
         {
             foreach (var data in list)
             {
@@ -57,11 +49,12 @@ sealed internal class PlateDataHandler : DataHandler<PlateDataHandler>
                 plateData.ReloadData(data.toDictionary());
                 plateDatas[plateData.id - 1] = plateData;
             }
-            for (int i = 0; i < plateDatas.Length; i++)
-            {
-                if (plateDatas[i] == null)
-                    plateDatas[i] = new PlateData(i + 1, PlateStatus.Lock, 0);
-            }
+        }
+        // Slots the save does not list (every slot for a new save) start locked.
+        for (int i = 0; i < plateDatas.Length; i++)
+        {
+            if (plateDatas[i] == null)
+                plateDatas[i] = new PlateData(i + 1, PlateStatus.Lock, 0);
         }
         // Count configs must be built before caching, and both after plateDatas is filled.
         onLoadCountConfig();
