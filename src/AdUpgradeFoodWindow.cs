@@ -93,7 +93,7 @@ public class AdUpgradeFoodWindow : PopupWindow<AdUpgradeFoodUI.AdUpgradeFoodMain
 				// Gems are deducted only after the upgrade call succeeds.
 				ServerErrorCode error = EducationUI.EducationNode.Instance.UpgradeBuyFood (_buyFoodId, _upgradeId);
 				EducationUI.EducationNode.Instance.showNoticeInformationNodeByErrorCode (error);
-				if (error != default(ServerErrorCode)) {
+				if (error != ServerErrorCode.NO_ERROR) {
 						return;
 				}
 				EducationUI.EducationNode.Instance.mainData.costGem (DataHandler<AdsDataHandler>.Instance.UpgradeCostKeyCount.Count);
@@ -117,7 +117,7 @@ public class AdUpgradeFoodWindow : PopupWindow<AdUpgradeFoodUI.AdUpgradeFoodMain
 					ServerErrorCode error = EducationUI.EducationNode.Instance.UpgradeBuyFood (_buyFoodId, _upgradeId);
 						EducationUI.EducationNode.Instance.showNoticeInformationNodeByErrorCode (error);
 						RewardAdsManager.TrackingAds (EducationUI.EducationNode.Instance.mainData.currentEventData.id, "upgrade_dish_after_buy");
-						_mainNode.status.selectedIndex = error == default(ServerErrorCode) ? 1 : 0;
+						_mainNode.status.selectedIndex = error == ServerErrorCode.NO_ERROR ? 1 : 0;
 				} else {
 					//没有观看视频
 					_mainNode.status.selectedIndex = 0;

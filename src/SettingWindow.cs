@@ -70,8 +70,7 @@ public class SettingWindow : PopupWindow<SettingUI.SettingMainNode> {
 #if UNITY_IOS
         _mainNode.mainNode.status.selectedPage = "ios";
 #else
-        // On every other platform the android page is what ends up
-        // selected.
+        // Every other platform shows the android page.
         _mainNode.mainNode.status.selectedPage = "android";
 #endif
     }

@@ -12,7 +12,6 @@ public class SettingsTests
 
     static EducationData Data => EducationNode.Instance.mainData;
 
-
     // What the program prints while tapping path (the device stand-ins print shares, pages and mails).
     static string Printed(string path)
     {
