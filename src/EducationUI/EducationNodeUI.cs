@@ -218,9 +218,8 @@ namespace EducationUI
 						double totalGold = this.mainData.getTotalGold;
 						FoodUIData data = mainData.getFoodUIData (foodId);
 						this.quickBuyButton.iconNode.iconNode.url = data.objectConfig.FullUrl;
-						// Needs strictly more gold than the cost, so equal gold shows as not
-						// buyable.
-						this.quickBuyButton.canBuyStatus.selectedIndex = foodCost < totalGold ? 1 : 0;
+						// Gold equal to the cost is enough, as when buying.
+						this.quickBuyButton.canBuyStatus.selectedIndex = foodCost <= totalGold ? 1 : 0;
 						quickBuyButton.countLabel.text = string.Format (GoldShowString, foodCost.toMPString ());
 				}
 
