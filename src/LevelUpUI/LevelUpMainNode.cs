@@ -133,9 +133,12 @@ namespace LevelUpUI
             this.rewardTipsLabel.visible = this._rewardKeys.Count > 0;
 
             var levelStageConfigGems = levelStageConfigs.FindAll((x) => { bool b = true; return x.existGem == b; });
-            // Level 1 is always added as the bar's first milestone even if it has no gems, so the
+            // Level 1 is always the bar's first milestone, added when it has no gems, so the
             // window search always has a low anchor.
-            levelStageConfigGems.Add( levelStageConfigs.Find((x) => { return x.level == 1; }) );
+            if (!levelStageConfigGems.Exists((x) => { return x.level == 1; }))
+            {
+                levelStageConfigGems.Add( levelStageConfigs.Find((x) => { return x.level == 1; }) );
+            }
 
             levelStageConfigGems.Sort((x, y) => { return x.level.CompareTo(y.level); } ) ;
 

@@ -81,10 +81,14 @@ public class KitchenTests
     public void QuickBuyPutsADishOnAFreePlateAndRaisesThePrice() => GameRun.Isolated(() =>
     {
         Arrive("kitchen-buy");
-        double gold = Gold, cost = Data.getFoodCostByLogic(Data.currentBuyId);
+        double cost = Data.getFoodCostByLogic(Data.currentBuyId);
+        // Gold equal to the price shows the can-buy page and buys.
+        Data.costGold(Gold - cost);
+        GameRun.Wait(0.1f);
+        Assert.Equal(1, EducationNode.Instance.quickBuyButton.canBuyStatus.selectedIndex);
         Food food = Buy();
         Assert.Equal(Data.currentBuyId, food.foodData.id);
-        Assert.Equal(gold - cost, Gold, 6);
+        Assert.Equal(0, Gold, 6);
         Assert.True(Data.getFoodCostByLogic(Data.currentBuyId) > cost);
         Assert.Contains("countLabel (GTextField) \"$ 21.4\"", TextScreen.Tree(QuickBuy));
     });
@@ -222,6 +226,8 @@ public class KitchenTests
         Drag(twos[1], twos[0].node);
         Assert.Equal(2, Data.userData.userLevel);
         Assert.True(WindowOpen("LevelUpWindow"));
+        // Level 1, whose reward holds gems, stands once on the bar, so it reaches Lv.4.
+        Assert.Contains("\"Lv.4\"", TextScreen.Tree("LevelUpWindow/LevelUpMainNode/rewardBarNode"));
         Assert.True(Units.plates.Cast<Plate>().Count(p => p.plateStatus == PlateStatus.Unlock) > plates);
         Assert.True(Data.maxCircle > waiters);
     });
