@@ -596,13 +596,13 @@ public class EducationData
 
     public void unlockFriendChefData(ChefData data, string socialId)
     {
+        // The turntable addition is read before unlocking the friend chef and after applying its
+        // skills, so the spin count grows only by the difference. Example: 2 before and 3 after
+        // gives updateCountByAddition(1).
+        int lastTurntableAddition = DataHandler<ChefDataHandler>.Instance.turntableAddition;
         DataHandler<ChefDataHandler>.Instance.unlockChef(data);
         DataHandler<ChefDataHandler>.Instance.selectChef(data, true);
         data.socialId = socialId;
-        // The turntable addition is read before and after applying the friend chef's skills, so
-        // the spin count grows only by the difference. Example: 2 before and 3 after gives
-        // updateCountByAddition(1).
-        int lastTurntableAddition = DataHandler<ChefDataHandler>.Instance.turntableAddition;
         refreshChefSkillBonusByData(data, true);
         int turntableAddition = DataHandler<ChefDataHandler>.Instance.turntableAddition;
         int addition = turntableAddition - lastTurntableAddition;
