@@ -142,11 +142,6 @@ public class TurntableData
   /// </summary>
   public void claimRewards()
   {
-    if(this.currentCount == 0)
-    {
-      return;
-    }
-
     if(this.rewardSequenceIndex < this.config.rewardSequenceList.Length)
     {
       rewardSequenceIndex ++;

@@ -160,6 +160,15 @@ public class ExtrasTests
         Assert.Equal(2, Data.turntableData.rewardSequenceIndex);
         Assert.Contains("adsCountLabel (GTextField) \"(2/5)\"", TextScreen.Tree(wheel));
         Assert.InRange(Data.turntableData.refreshRemainTime, 3500, 3600);
+        // The spin that spends the last count, and a gem spin at none, still move the order on.
+        for (int spin = 0; spin < 3; spin++)
+        {
+            TextScreen.Tap(wheel + (spin < 2 ? "adBtn" : "gemBtn"));
+            GameRun.RunUntil(() => TextScreen.Tree("ResourceGetWindow").StartsWith("ResourceGetWindow"), 10);
+            Tap("ResourceGetWindow/ResourceGetMainNode/mainNode/getBtn");
+        }
+        Assert.Equal(0, Data.turntableData.currentCount);
+        Assert.Equal(Data.turntableData.config.rewardRandomList.Count - 2, Data.turntableData.rewardRandomSequence.Count);
 
         // Closing the wheel lets the queued dish come through its interstitial.
         Tap("TurntableWindow/TurntableMainNode/fullScreenCloseButton");
