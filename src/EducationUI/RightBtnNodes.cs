@@ -139,7 +139,7 @@ namespace EducationUI
         {
             foreach (var rightButton in _rightButtons)
             {
-                if (rightButton != null && rightButton.uidata != null && rightButton.uidata.gourmetConfig != null)
+                if (rightButton != null && rightButton.visible && rightButton.uidata != null && rightButton.uidata.gourmetConfig != null)
                 {
                     return rightButton;
                 }
