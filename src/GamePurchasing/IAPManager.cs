@@ -447,9 +447,9 @@ namespace GamePurchasing
                 catch (IAPSecurityException ex)
                 {
                     Debug.Log("Invalid receipt, not unlocking content. " + ex);
-                    // The entry is still in a non-final state here, so RemoveTransaction only
-                    // confirms when the status allows it; returning Complete is what closes the
-                    // store transaction.
+                    // Marked failed so RemoveTransaction drops the entry; returning Complete is
+                    // what closes the store transaction.
+                    iapData.VerifyFailed();
                     RemoveTransaction(iapData);
                     NotificationCenter.Default.Post("NetworkLoading", null, false);
                     return PurchaseProcessingResult.Complete;
