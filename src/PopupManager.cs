@@ -490,7 +490,7 @@ sealed class PopupManager : SingletonData<PopupManager>
             {
                 continue;
             }
-            GRoot.inst.HideWindowImmediately(win);
+            GRoot.inst.HideWindowImmediately(win, true);
         }
     }
 
