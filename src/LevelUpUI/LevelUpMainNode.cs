@@ -132,13 +132,9 @@ namespace LevelUpUI
             this.rewardList.numItems = this._rewardKeys.Count;
             this.rewardTipsLabel.visible = this._rewardKeys.Count > 0;
 
-            var levelStageConfigGems = levelStageConfigs.FindAll((x) => { bool b = true; return x.existGem == b; });
-            // Level 1 is always the bar's first milestone, added when it has no gems, so the
-            // window search always has a low anchor.
-            if (!levelStageConfigGems.Exists((x) => { return x.level == 1; }))
-            {
-                levelStageConfigGems.Add( levelStageConfigs.Find((x) => { return x.level == 1; }) );
-            }
+            // Level 1 is always the bar's first milestone, with gems or not, so the window search
+            // always has a low anchor.
+            var levelStageConfigGems = levelStageConfigs.FindAll((x) => { return x.existGem || x.level == 1; });
 
             levelStageConfigGems.Sort((x, y) => { return x.level.CompareTo(y.level); } ) ;
 

@@ -161,9 +161,9 @@ public class ExtrasTests
         Assert.Contains("adsCountLabel (GTextField) \"(2/5)\"", TextScreen.Tree(wheel));
         Assert.InRange(Data.turntableData.refreshRemainTime, 3500, 3600);
         // The spin that spends the last count, and a gem spin at none, still move the order on.
-        for (int spin = 0; spin < 3; spin++)
+        foreach (string button in new[] { "adBtn", "adBtn", "gemBtn" })
         {
-            TextScreen.Tap(wheel + (spin < 2 ? "adBtn" : "gemBtn"));
+            TextScreen.Tap(wheel + button);
             GameRun.RunUntil(() => TextScreen.Tree("ResourceGetWindow").StartsWith("ResourceGetWindow"), 10);
             Tap("ResourceGetWindow/ResourceGetMainNode/mainNode/getBtn");
         }
