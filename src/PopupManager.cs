@@ -522,13 +522,13 @@ sealed class PopupManager : SingletonData<PopupManager>
             }
             else
             {
-                // Once an opaque window is seen, _topHasAlpha stays false for the rest of the
-                // walk.
-                _topHasAlpha = _topHasAlpha ? _win.HasBackgroundAlphaChannel : _topHasAlpha;
                 if (_win.MainNode != null && _win.MainNode.displayObject != null && !_win.MainNode.displayObject.isDisposed)
                 {
                     _win.MainNode.visible = _topHasAlpha;
                 }
+                // This window's own background counts only for the windows beneath it. Once an
+                // opaque window is seen, _topHasAlpha stays false for the rest of the walk.
+                _topHasAlpha = _topHasAlpha ? _win.HasBackgroundAlphaChannel : _topHasAlpha;
             }
 
             

@@ -147,10 +147,13 @@ public class ExtrasTests
         Tap(RightButton("turntable"));
         string wheel = "TurntableWindow/TurntableMainNode/mainNode/";
         double gem = Data.getTotalGem;
+        // A window with an opaque background stays shown under the translucent prize window.
+        ((IPopupWindow)GRoot.inst.GetTopWindow()).HasBackgroundAlphaChannel = false;
         // The first spins follow the config's sequence: dishes (3), then gems (1).
         TextScreen.Tap(wheel + "gemBtn");
-        GameRun.RunUntil(() => TextScreen.Tree("ResourceGetWindow").StartsWith("ResourceGetWindow"), 10);
+        GameRun.RunUntil(() => GRoot.inst.GetTopWindow() is ResourceGetWindow prize && prize.OnShowWindow, 10);
         Assert.Equal(gem - 10, Data.getTotalGem);
+        Assert.Contains("TurntableMainNode", TextScreen.Tree("TurntableWindow"));
         Tap("ResourceGetWindow/ResourceGetMainNode/mainNode/getBtn");
         TextScreen.Tap(wheel + "adBtn");
         GameRun.RunUntil(() => TextScreen.Tree("ResourceGetWindow").StartsWith("ResourceGetWindow"), 10);
