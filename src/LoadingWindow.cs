@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 using LoadingUI;
 
 /// <summary>
-/// Loading screen that closes only after a scene has loaded and a close notification names that
-/// same scene.
+/// Loading screen that closes only after the game scene has loaded and a close notification has
+/// come.
 /// </summary>
 public class LoadingWindow : Window
 {
